@@ -1,0 +1,6 @@
+namespace CommonInterfacelib.ProgressbarMesgEventLib
+{
+    class NotificationPublisher
+    {
+    }
+}

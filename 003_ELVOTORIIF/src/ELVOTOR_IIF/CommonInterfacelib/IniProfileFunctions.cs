@@ -1,0 +1,23 @@
+using System;
+using System.Text;
+
+namespace CommonInterfacelib
+{
+    public class IniProfileFunctions
+    {
+        [System.Runtime.InteropServices.DllImport("kernel32")]
+        public static extern int GetPrivateProfileString(string section, string key, string keyValue, System.Text.StringBuilder retVal,int size, string iniFile);
+
+        [System.Runtime.InteropServices.DllImport("kernel32")]
+        public static extern int GetPrivateProfileStringA(string section, string key, string keyValue, byte[] retVal, int size, string iniFile);
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        public static extern bool WritePrivateProfileString(string section, string key, string keyValue, string iniFile);
+
+
+        // Get Multi Lines (with LF)
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        public static extern ulong GetPrivateProfileSection(string lpAppName, out String lpReturnedString, ulong nSize, string lpFileName);
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace CommonInterfacelib
+{
+    public enum SourceTypes
+    {
+        QBO,
+        PEACHTREE,
+        QBDT
+    }
+}

@@ -1,0 +1,61 @@
+namespace CommonInterfacelib.ProgressbarMesgEventLib
+{
+    public enum JOB_STATUS { JOB_SHOW_COMPANY_NAME = -2, JOB_NOT_STARTED = -1, JOB_STARTED = 0, JOB_IN_PROGRES = 1, JOB_CANCEL = 2, JOB_ERROR = 3, JOB_SHOW_MESSAGE = 4, JOB_SHOW_MESSAGE_OK_WARNING = 5, JOB_SHOW_MESSAGE_OK_ERROR = 6, JOB_CRITICAL_INPROGRESS = 7, JOB_CRITICAL_OVER = 8, JOB_COMPLETED_WITH_SUCCESS = 9, JOB_COMPLETED_WITH_ERROR = 10, JOB_SHOW_QB_COMPANY_NAME = 11, JOB_EXIT_WINDOW = 12, }
+
+
+    public static class PublichNotification
+    {
+        public static void PublishProgressBarMesg(double strep, string umesg, JOB_STATUS jstatus, string error)
+        {
+            Proinfo stb = new Proinfo(strep, umesg);
+            stb.ErrorMsg = error;
+            stb.JobStatus = jstatus;
+
+            new JobStatusPublishingCalss(stb);
+        }
+
+        public static void PublishJobStatus(JOB_STATUS jstatus)
+        {
+            new JobStatusPublishingCalss(jstatus);
+        }
+
+
+     
+    }
+    
+    public class Proinfo
+    {
+        private double _prSteps;
+        private string _userMesg;
+        private string _errorMesg;
+        private JOB_STATUS _jobState;
+
+        public Proinfo(double proSteps, string mesg)
+        {
+            _prSteps = proSteps;
+            _userMesg = mesg;
+        }
+
+        public double ProSteps
+        {
+            get { return _prSteps; }
+        }
+
+        public string UserMsg
+        {
+            get { return _userMesg; }
+        }
+
+        public string ErrorMsg
+        {
+            get { return _errorMesg; }
+            set { _errorMesg = value; }
+        }
+
+        public JOB_STATUS JobStatus
+        {
+            get { return _jobState; }
+            set { _jobState = value; }
+        }
+    }
+}

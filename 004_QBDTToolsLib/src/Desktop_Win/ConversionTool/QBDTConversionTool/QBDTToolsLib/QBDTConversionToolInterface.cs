@@ -1,0 +1,7 @@
+namespace QBDTConversionToolLib
+{
+    interface QBDTConversionMgr
+    {
+        bool DoConversion();
+    }
+}

@@ -1,0 +1,8 @@
+namespace QBDTNextGen.QBODst
+{
+    class QBOCustMsgAddRq
+    {
+        public QBOCustMsgAddRq()
+        { }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Xml.Serialization;
+using BaseObjects.Schema;
+
+namespace QBDTNextGen.schema
+{
+		public class CustomerAddRq : RequestId
+		{
+			public CustomerAddRq()
+			{
+				qbReqType = QBRequestType.QBDT_CUSTOMERADDRS;
+			}
+			[XmlElement("CustomerAdd")]
+            public CustomerAdd custAdd { get; set; }
+			public override string ToString()
+			{
+				return "CustomerAddRq";
+			}
+		}
+}

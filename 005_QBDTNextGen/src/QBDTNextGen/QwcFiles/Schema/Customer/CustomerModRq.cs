@@ -1,0 +1,18 @@
+using System.Xml.Serialization;
+using BaseObjects.Schema;
+namespace QBDTNextGen.schema
+{
+	public class CustomerModRq : RequestId
+	{
+		public CustomerModRq()
+		{
+			qbReqType = QBRequestType.QBDT_CUSTOMERMODRS;
+		}
+        [XmlElement("CustomerMod")]
+        public Modify custMod { get; set; }
+        public override string ToString()
+		{
+			return "CustomerModRq";
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System.Xml.Serialization;
+using BaseObjects.Schema;
+
+namespace QBDTNextGen.schema
+{
+    public class EstimateAddRq : RequestId
+    {
+        public EstimateAddRq()
+        {
+            qbReqType = QBRequestType.QBDT_ESTIMATEADDRS;
+        }
+        [XmlElement("EstimateAdd")]
+        public EstimateAdd estAdd { get; set; }
+        public override string ToString()
+        {
+            return "EstimateAddRq";
+        }
+    }
+}

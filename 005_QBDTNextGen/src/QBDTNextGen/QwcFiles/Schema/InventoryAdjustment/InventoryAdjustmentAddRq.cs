@@ -1,0 +1,19 @@
+using System.Xml.Serialization;
+using BaseObjects.Schema;
+
+namespace QBDTNextGen.schema
+{
+    public class InventoryAdjustmentAddRq : RequestId
+    {
+        public InventoryAdjustmentAddRq()
+        {
+            qbReqType = QBRequestType.QBDT_INVENTORYADJUSTMENTADDRS;
+        }
+        [XmlElement("InventoryAdjustmentAdd")]
+        public InventoryAdjustmentAdd invAdjAdd { get; set; }
+        public override string ToString()
+        {
+            return "InventoryAdjustmentAddRq";
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using CCTNextGen.ValidationRuleLib;
+using CommonInterfacelib.ProgressbarMesgEventLib;
+
+namespace CCTNextGen.QBAdapter.QBO
+{
+    class QBOAdapter
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+namespace CCTNextGen.ViewModel
+{
+    class Welcome: ViewModelBase
+    {
+        public Welcome()
+        {
+            NextState = true;
+            BackButton = false;
+        }
+    }
+}
