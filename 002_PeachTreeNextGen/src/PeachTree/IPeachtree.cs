@@ -15,6 +15,25 @@ namespace PeachTreeNextGen
         ERROR_UNKNOWN
     }
 
+    // The lists and transactions to read, as the bits of Utilities.DataConversionLevel.List_Transactions
+    public enum TRANSACTION : uint
+    {
+        CHARTACCOUNT = Utilities.DataConversionLevel.ACCOUNT,
+        ITEM = Utilities.DataConversionLevel.ITEM,
+        CUSTOMERS = Utilities.DataConversionLevel.CUSTOMER,
+        VENDOR = Utilities.DataConversionLevel.VENDOR,
+        EMPLYEE = Utilities.DataConversionLevel.EMPLOYEE,
+        ADJUSTMENT = Utilities.DataConversionLevel.TRANSACTIONS
+    }
+
+    // Payee of a check (PAW_Payment.custVenEmp)
+    public enum SRC_TYPE : ushort
+    {
+        CUSTOMER = 1,
+        VENDOR = 2,
+        EMPLOYEE = 3
+    }
+
     public enum PeachtreeType
     {
         PEACHTREE_NONE = 0,

@@ -6,7 +6,7 @@ using System.Data.Odbc;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

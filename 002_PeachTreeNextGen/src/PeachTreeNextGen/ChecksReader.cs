@@ -4,7 +4,8 @@ using System.Data.Odbc;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using Utilities.Logger;
+using Utilities;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

@@ -29,6 +29,13 @@ namespace Utilities
             ERROR_CRITICALL,
             REQUEST_FAILED,
             INFO,
+            // Names used by the other parts for the same types
+            Error = ERROR, ErrorMessage = ERROR, MSG_TYPE_ERROR = ERROR, Exception = ERROR, EXCEPTION = ERROR, MajorError = ERROR, STDERR = ERROR,
+            Fatal = ERROR_CRITICALL, Critical = ERROR_CRITICALL,
+            WRN = WARNING, MSG_TYPE_WARNING = WARNING,
+            debug = DEBUG, DebugMsg = DEBUG,
+            Information = INFO, INFORMATION = INFO, info = INFO, Info = INFO, InfoMessage = INFO, MSG_TYPE_INFO = INFO, MSG_TYPE_INFO_HEADER = INFO, MSG = INFO,
+            Normal = INFO, Milestone = INFO, ConnectionManagerlogs = INFO, FileOnly = INFO, CONVERSION_TO_GP = INFO,
         }
         
         private string m_LogFilePath = "";

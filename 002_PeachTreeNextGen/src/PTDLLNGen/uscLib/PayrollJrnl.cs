@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Data.Odbc;
 using System.Xml;
 using System.Xml.Serialization;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data.Odbc;
 using System.Xml.Serialization;
 using System.Threading;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

@@ -4,7 +4,7 @@ using System.Data.Odbc;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

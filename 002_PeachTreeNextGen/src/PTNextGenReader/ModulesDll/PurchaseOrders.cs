@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
 using System.Collections.Generic;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace PeachTreeNextGen
 {

@@ -6,8 +6,9 @@ using System.Linq;
 using System.Threading;
 using System.Xml.Serialization;
 using System.Xml;
-using PeachtreeDictonary = PeachTreeNextGen.PeachtreeSingleton;
-using Utilities.Logger;
+using PeachtreeDictonary = PeachTreeNextGen.PeachtreeDictonary;
+using Utilities;
+using static Utilities.Logger;
 
 
 namespace PeachTreeNextGen

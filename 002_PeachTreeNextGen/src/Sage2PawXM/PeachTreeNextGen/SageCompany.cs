@@ -1,7 +1,8 @@
 using System;
 using System.Data.Odbc;
-using Utilities.Logger;
-using state = PeachTreeNextGen.ODBCDataReaderFunc.ODBC_STATE;
+using Utilities;
+using static Utilities.Logger;
+using state = PeachTreeNextGen.ODBC_STATE;
 
 namespace PeachTreeNextGen
 {

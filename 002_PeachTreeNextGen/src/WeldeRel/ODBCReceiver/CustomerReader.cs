@@ -3,7 +3,7 @@ using System.Data.Odbc;
 using System.IO;
 using System.Xml.Serialization;
 using Utilities;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 
 namespace PeachTreeNextGen

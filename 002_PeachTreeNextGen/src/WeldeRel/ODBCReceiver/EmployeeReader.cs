@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using Utilities;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 
 namespace PeachTreeNextGen

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using QBDTNextGen.schema;
 using PeachTreeNextGen;
-using Utilities.Logger;
+using static Utilities.Logger;
 using QBDTNextGen.QBDTRequestCreator;
 using Address = QBDTNextGen.schema.Address;
 

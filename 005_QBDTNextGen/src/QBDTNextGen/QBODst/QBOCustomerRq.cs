@@ -4,7 +4,7 @@ using System.Linq;
 using QBO.schema;
 using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
-using Utilities.Logger;
+using static Utilities.Logger;
 using QBDTNextGen.Peachtree;
 namespace QBDTNextGen.QBODst
 {

@@ -4,7 +4,7 @@ namespace QBDTNextGen
     using System.Threading;
     using System.Collections.Generic;
 
-    using Utilities.Logger;
+    using static Utilities.Logger;
 
     public class Request
     {

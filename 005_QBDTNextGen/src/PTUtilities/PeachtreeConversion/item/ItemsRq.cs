@@ -6,7 +6,7 @@ using QBDTNextGen.schema;
 using QBDTNextGen.util;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.qbdtxmlconverter;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 
 namespace QBDTNextGen.Peachtree

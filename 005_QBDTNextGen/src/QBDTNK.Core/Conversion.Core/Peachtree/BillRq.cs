@@ -9,7 +9,7 @@ using QBDTNextGen;
 using Utilities;
 using QBDTNextGen.Peachtree;
 using Utilities.CustomException;
-using Utilities.UserErrorLogCSVFileWriter;
+using static Utilities.UserErrorLogCSVFileWriter;
 
 
 namespace QBDTNextGen.Peachtree

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using Utilities;
-using Utilities.Logger;
+using static Utilities.Logger;
 using CCTNextGen.ODBCDSNCreater;
 
 namespace CCTNextGen.DataAccess.Peachtree

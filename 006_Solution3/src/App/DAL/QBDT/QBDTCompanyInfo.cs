@@ -1,6 +1,6 @@
 using CCTNextGen.Model;
 using Utilities;
-using Utilities.Logger;
+using static Utilities.Logger;
 using System;
 using System.IO;
 

@@ -2,7 +2,7 @@ using CCTNextGen.View;
 using QBDTConversionToolLib;
 using System;
 using System.Collections.Generic;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace CCTNextGen.DataAccess.QBDT
 {

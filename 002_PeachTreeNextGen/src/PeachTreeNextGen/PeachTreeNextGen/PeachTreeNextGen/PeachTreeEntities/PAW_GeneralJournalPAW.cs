@@ -6,7 +6,7 @@ namespace PeachTreeNextGen
     using System.IO;
     using System.Xml;
     using System.Xml.Serialization;
-    using Utilities.Logger;
+    using static Utilities.Logger;
 
     public class GeneralJournalReader : ODBCDataReaderFunc, IExtractData
     {

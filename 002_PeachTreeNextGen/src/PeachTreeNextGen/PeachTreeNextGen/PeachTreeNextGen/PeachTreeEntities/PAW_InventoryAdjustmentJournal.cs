@@ -4,7 +4,7 @@ namespace PeachTreeNextGen
     using System.Data.Odbc;
     using System.Xml;
     using System.Xml.Serialization;
-    using Utilities.Logger;
+    using static Utilities.Logger;
 
     [XmlRoot("PAW_Items", IsNullable = false)]
     public class InvAdj_PAW_Items

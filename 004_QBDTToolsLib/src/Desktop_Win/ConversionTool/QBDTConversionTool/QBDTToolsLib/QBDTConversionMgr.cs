@@ -13,7 +13,7 @@ using PeachTreeNextGen;
 using QBO;
 using QBO.schema;
 using Utilities;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 
 namespace QBDTConversionToolLib

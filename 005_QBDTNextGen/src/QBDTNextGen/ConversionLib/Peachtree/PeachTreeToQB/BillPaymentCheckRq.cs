@@ -4,7 +4,7 @@ using System.Linq;
 using ProgressBarEventLib;
 using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
-using Utilities.Logger;
+using static Utilities.Logger;
 using Utilities;
 using PeachTreeNextGen;
 

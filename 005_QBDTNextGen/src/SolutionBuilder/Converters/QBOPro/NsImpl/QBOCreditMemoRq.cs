@@ -5,7 +5,7 @@ using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.QBODst;
 using QBDTNextGen.Peachtree;
-using Utilities.Logger;
+using static Utilities.Logger;
 
 namespace QBDTNextGen.QBODst
 {

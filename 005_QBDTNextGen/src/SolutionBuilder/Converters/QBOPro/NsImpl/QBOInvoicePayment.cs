@@ -4,7 +4,7 @@ using QBO.schema;
 using QBDTNextGen.schema;
 using QBDTNextGen.Peachtree;
 using QBDTNextGen.QBDTRequestCreator;
-using Utilities.Logger;
+using static Utilities.Logger;
 namespace QBDTNextGen.QBODst
 {
     /// <summary>
