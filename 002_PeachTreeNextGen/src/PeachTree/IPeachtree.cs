@@ -65,6 +65,23 @@ namespace PeachTreeNextGen
         PEACHTREE_SUCESS,
         PEACHTREE_SUCCESSFULL_READ_COMPLETED,
         PEACHTREE_DATA_READ_ERROR,
-        PEACHTREE_UNKNOWN_ERROR
+        PEACHTREE_UNKNOWN_ERROR,
+
+        // The names the conversion manager (004) uses
+        set_transactionStartDate = PEACHTEE_TRANSACTION_START_DATE, table_pAW_Accounts = PEACHTREE_ACCOUNT,
+        table_pAW_AdjustmentJournal = PEACHTREE_ADJUSTMENT_JOURNAL, table_pAW_Checks = PEACHTREE_CHECKS,
+        table_pAW_CustomerDefault = PEACHTREE_CUSTOMER_DEFAULTS, table_pAW_Customers = PEACHTREE_CUSTOMERS,
+        table_pAW_Employee = PEACHTREE_EMPLOYEES, table_pAW_GeneralJournal = PEACHTREE_GENERAL_JOURNAL,
+        table_pAW_InventoryItem_Default = PEACHTREE_ITEM_DEFAULTS, table_pAW_Items = PEACHTREE_ITEMS,
+        table_pAW_ItemTaxRates = PEACHTREE_ITEM_TAX_TYPES, table_pAW_Job = PEACHTREE_JOB_TYPES,
+        table_pAW_PayrollJournal = PEACHTREE_PAYROLL_JOURNAL, table_pAW_Purchases = PEACHTREE_PURCHASE_JOURNAL,
+        table_pAW_PurchaseOrders = PEACHTREE_PURCHASE_ORDER, table_pAW_Receipts = PEACHTREE_RECEIPTS,
+        table_pAW_Sales = PEACHTREE_SALES_JOURNAL, table_pAW_SalesOrders = PEACHTREE_SALES_ORDERS,
+        table_pAW_SalesTaxCodes = PEACHTREE_SALES_TAX_CODES, table_pAW_ShipMethods = PEACHTREE_SHIP_METHODS,
+        table_pAW_VendorDefault = PEACHTREE_VENDOR_DEFAULTS, table_pAW_Vendors = PEACHTREE_VENDORS,
+        table_pAW_Transaction = PEACHTREE_TRANSACTION_COUNT, convert_pending_transactions = PEACHTREE_TRANSACTION_READ_COMPLETED,
+        table_pAW_GeneralGL = PEACHTREE_GENERAL_GL, peachtree_read_sucess = PEACHTREE_SUCESS,
+        peachtree_completed = PEACHTREE_SUCCESSFULL_READ_COMPLETED, peachtree_read_error = PEACHTREE_DATA_READ_ERROR,
+        peachtree_read_unknown_error = PEACHTREE_UNKNOWN_ERROR
     }
 }
