@@ -31,7 +31,10 @@ namespace PeachTreeNextGen
     {
         CUSTOMER = 1,
         VENDOR = 2,
-        EMPLOYEE = 3
+        EMPLOYEE = 3,
+        CUST_VEN_EMP_CUSTOMER = CUSTOMER,
+        CUST_VEN_EMP_VENDOR = VENDOR,
+        CUST_VEN_EMP_EMPLOYEE = EMPLOYEE
     }
 
     public enum PeachtreeType

@@ -70,7 +70,7 @@ namespace QBDTNextGen.Peachtree
                     recPayment.receivePayAdd.araAccRef.fname = InvoiceRq.ARAccount;
                     if (QBDTUtility.isStrNullOrEmpty(recPayment.receivePayAdd.araAccRef.fname))
                     {
-                        recPayment.receivePayAdd.araAccRef.fname = PTUtility.GetARAPAccountNames(AccountsRq.ARAccountId, PeachTreeNextGen.ACCOUNT_TYPE.ACCOUNT_TYPE_RECEIVABLE);
+                        recPayment.receivePayAdd.araAccRef.fname = PTUtility.GetARAPAccountNames(AccountsRq.ARAccountId, ACCOUNT_TYPE.ACCOUNT_TYPE_RECEIVABLE);
                     }
                 }
 
@@ -99,7 +99,7 @@ namespace QBDTNextGen.Peachtree
 
                 if (QBDTUtility.isStrNullOrEmpty(recPayment.receivePayAdd.depToAccRef.fname))
                 {
-                    recPayment.receivePayAdd.depToAccRef.fname = PTUtility.CreateSubAccount(qbXMLver, pReceipt.cashAccount.IDName, pReceipt.cashAccount.IDName + QBDTUtility.AccNumberPrefix, AccountsRq.GetPTAccountDesc(pReceipt.cashAccount.IDName) + "-subBan", PeachTreeNextGen.ACCOUNT_TYPE.ACCOUNT_TYPE_BANK);
+                    recPayment.receivePayAdd.depToAccRef.fname = PTUtility.CreateSubAccount(qbXMLver, pReceipt.cashAccount.IDName, pReceipt.cashAccount.IDName + QBDTUtility.AccNumberPrefix, AccountsRq.GetPTAccountDesc(pReceipt.cashAccount.IDName) + "-subBan", ACCOUNT_TYPE.ACCOUNT_TYPE_BANK);
                 }
             }
 

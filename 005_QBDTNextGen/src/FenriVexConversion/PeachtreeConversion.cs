@@ -455,7 +455,7 @@ namespace QBDTNextGen {
         public void AddChecks(PAW_Payment pPayment) {
             try
             {
-                Checks rq = new Checks(qbXMLMaxVer);
+                QBDTNextGen.Peachtree.Checks rq = new QBDTNextGen.Peachtree.Checks(qbXMLMaxVer);
                 rq.ProcessChecks(pPayment);
                 transCount++;
                 if (totalnumTransaction > 0)

@@ -8,6 +8,7 @@ namespace Utilities
         public const uint VENDOR = 0x10;
         public const uint EMPLOYEE = 0x20;
         public const uint TRANSACTIONS = 0x40;
+        public const uint MonthEndBalanceAdjustment = 0x80;
         public const uint LIST = ACCOUNT | ITEM | CUSTOMER | VENDOR | EMPLOYEE;
 
         public uint List_Transactions;

@@ -53,7 +53,7 @@ namespace QBDTNextGen.Peachtree
             {
                 AccountsRq dummyAcctAdd = new AccountsRq(PeachtreeConversion.qbXMLMaxVer);
                 dummyAcctAdd.PushImediatly = true;
-                AccountInfo acctAdd = new AccountInfo();
+                PeachTreeNextGen.AccountInfo acctAdd = new PeachTreeNextGen.AccountInfo();
                 acctAdd.id = new ID();
                 acctAdd.id.IDName =  dummyAccount .ToString();
                 acctAdd.isInactive = "FALSE";

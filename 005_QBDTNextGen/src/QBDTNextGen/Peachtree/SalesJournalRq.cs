@@ -46,7 +46,7 @@ namespace QBDTNextGen.Peachtree
         {
             AccountsRq acntRq = new AccountsRq(qbXMLVer);
 
-            AccountInfo aInfo = new AccountInfo();
+            PeachTreeNextGen.AccountInfo aInfo = new PeachTreeNextGen.AccountInfo();
 
             aInfo.id = new ID();
             aInfo.id.IDName = accno + "-AR*";

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.schema;
 using PeachTreeNextGen;
+using CustVenEmp = PeachTreeNextGen.SRC_TYPE;
 using System.Collections.Concurrent;
 
 namespace QBDTNextGen.Peachtree

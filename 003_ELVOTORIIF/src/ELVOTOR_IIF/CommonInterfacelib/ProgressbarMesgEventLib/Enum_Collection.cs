@@ -4,6 +4,7 @@ namespace CommonInterfacelib
     {
         QBO,
         PEACHTREE,
-        QBDT
+        QBDT,
+        FenriVexDesktop = QBDT
     }
 }

@@ -8,12 +8,20 @@ using Logger = Utilities.Logger;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QBDTNextGen.schema;
+using DataConversionLevel = Utilities.DataConversionLevel;
 namespace QBDTNextGen.Peachtree
 {
     enum PTExpType
     {
         Payroll_Liablities = 19,
         Credict_Card = 35
+    };
+
+    // Peachtree option flag values
+    enum SysFields
+    {
+        PTO_FALSE,
+        PTO_TRUE
     };
 
     class AccountsRq

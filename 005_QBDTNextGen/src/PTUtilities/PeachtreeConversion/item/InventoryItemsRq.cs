@@ -2,10 +2,7 @@ using System;
 
 using PeachTreeNextGen;
 using QBDTNextGen.schema;
-using QBDTNextGen.util;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.qbdtxmlconverter;
-using PAWConstants;
 
 namespace QBDTNextGen.Peachtree
 {

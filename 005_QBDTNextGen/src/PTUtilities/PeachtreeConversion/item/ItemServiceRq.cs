@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using PeachTreeNextGen;
 using QBDTNextGen.schema;
-using QBDTNextGen.util;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.qbdtxmlconverter;
 
 namespace QBDTNextGen.Peachtree
 {

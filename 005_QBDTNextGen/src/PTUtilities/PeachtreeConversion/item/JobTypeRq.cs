@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using PeachTreeNextGen;
 using QBDTNextGen.schema;
-using QBDTNextGen.util;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.qbdtxmlconverter;
 
 namespace QBDTNextGen.Peachtree
 {

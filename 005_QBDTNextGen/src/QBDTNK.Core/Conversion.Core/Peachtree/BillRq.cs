@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using QBDTNextGen.schema;
 using PeachTreeNextGen;
-using Utilities.ProgressBarMessageEventArgs;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.QBDTRequestProcessor;
 using QBDTNextGen;
 using Utilities;
 using QBDTNextGen.Peachtree;
-using Utilities.CustomException;
 using static Utilities.UserErrorLogCSVFileWriter;
 
 

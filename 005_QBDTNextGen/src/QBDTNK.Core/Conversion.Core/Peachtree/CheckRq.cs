@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using PeachTreeNextGen;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.QBDTRequestProcessor;
 using QBDTNextGen.schema;
 using Utilities;
-using Utilities.CustomException;
-using Utilities.ProgressBarMessageEventArgs;
 
 namespace QBDTNextGen.Peachtree
 {

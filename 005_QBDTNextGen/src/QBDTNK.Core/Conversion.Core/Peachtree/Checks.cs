@@ -1,9 +1,7 @@
 using System;
 using QBDTNextGen.QBDTRequestCreator;
-using QBDTNextGen.QBDTRequestProcessor;
 using PeachTreeNextGen;
 using QBDTNextGen.schema;
-using Utilities.ProgressBarMessageEventArgs;
 
 namespace QBDTNextGen.Peachtree
 {

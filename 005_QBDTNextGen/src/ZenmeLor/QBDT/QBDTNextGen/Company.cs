@@ -23,7 +23,7 @@ namespace QBDTNextGen
                 //delete the existing company file if its exists
                 clFileOperations.DeleteExitingQBDTCompany(qbdtInfo.CompanyFileName);
                 Guid clsid = new Guid("FAC93D42-FFC2-11D1-9DEB-0008C7A08EBA");
-                ap = (ApplicationGeneric)Activator.CreateInstance(Type.GetTypeFromCLSID(clsid));
+                ap = new ApplicationGeneric();
                 if (null != ap)
                 {
                     ap.MyVisibleName = qbdtInfo.Company;
@@ -99,7 +99,7 @@ namespace QBDTNextGen
             try
             {
                 Guid clsid = new Guid("FAC93D42-FFC2-11D1-9DEB-0008C7A08EBA");
-                ApplicationGeneric ap = (ApplicationGeneric)Activator.CreateInstance(Type.GetTypeFromCLSID(clsid));
+                ApplicationGeneric ap = new ApplicationGeneric();
                 if (null != ap)
                 {
                     returnProductSKU = ap.ProductSKUName;

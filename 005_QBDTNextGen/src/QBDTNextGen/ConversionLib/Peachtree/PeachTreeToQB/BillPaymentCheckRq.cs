@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ProgressBarEventLib;
 using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
 using static Utilities.Logger;

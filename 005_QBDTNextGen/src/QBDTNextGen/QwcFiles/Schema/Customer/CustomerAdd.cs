@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using BaseObjects.Enums;
 
 namespace QBDTNextGen.schema
 {

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using BaseObjects.Schema;
 
 namespace QBDTNextGen.schema
 {

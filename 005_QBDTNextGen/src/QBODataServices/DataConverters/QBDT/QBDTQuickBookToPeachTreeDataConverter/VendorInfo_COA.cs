@@ -1,4 +1,3 @@
-using QBXmlExceptionLib;
 using System.Collections.Concurrent;
 
 namespace QBDTNextGen.Peachtree

@@ -129,7 +129,7 @@ namespace QBDTNextGen.Peachtree
         public static string CreateSubAccount(string qbxmlver, string ptGlAccountNumber, string accno, string accname, ACCOUNT_TYPE type)
         {
             AccountsRq acc = new AccountsRq(qbxmlver);
-            AccountInfo pAccInfo = new AccountInfo();
+            PeachTreeNextGen.AccountInfo pAccInfo = new PeachTreeNextGen.AccountInfo();
             pAccInfo.id = new ID();
             pAccInfo.id.IDName = accno;
             pAccInfo.Desc = accname;

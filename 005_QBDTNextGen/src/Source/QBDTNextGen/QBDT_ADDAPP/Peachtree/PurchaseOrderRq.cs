@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using QBDTNextGen.schema;
 using PeachTreeNextGen;
+using Address = QBDTNextGen.schema.Address;
 
 namespace QBDTNextGen.Peachtree
 {
