@@ -5,6 +5,7 @@ namespace CommonInterfacelib
         QBO,
         PEACHTREE,
         QBDT,
-        FenriVexDesktop = QBDT
+        FenriVexDesktop = QBDT,
+        Peachtree = PEACHTREE
     }
 }

@@ -138,6 +138,8 @@ namespace QBDTConversionToolLib
 
             if (srtype == SourceTypes.Peachtree)
                 conMgr = new QBDTPeachtreeConverter();
+            else if (srtype == SourceTypes.QBO)
+                conMgr = new QBDT_QBOConversionMgr();
             else
                 return false;
 
