@@ -232,7 +232,7 @@ namespace QBDTNextGen.QBODst
                                 }
                                 else
                                 {
-                                    uint reqId = pmntRes.faildRequestId;
+                                    int reqId = pmntRes.faildRequestId;
 
                                 }
 

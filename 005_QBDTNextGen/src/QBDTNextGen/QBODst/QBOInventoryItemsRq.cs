@@ -6,7 +6,6 @@ using QBDTNextGen;
 using schemaItemInventoryAddRq = QBDTNextGen.schema.ItemInventoryAddRq;
 using schemaItemInventoryAdd = QBDTNextGen.schema.ItemInventoryAdd;
 using schemaTypeRef = QBDTNextGen.schema.TypeRef;
-using schemaDataExt = QBDTNextGen.schema.DataExt;
 using QBDTNextGen.QBDTRequestCreator;
 namespace QBDTNextGen.QBODst
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using QBO.schema;
-using ProgressbarMesgEvent;
 using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
 

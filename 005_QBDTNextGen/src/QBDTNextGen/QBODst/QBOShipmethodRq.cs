@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ProgressbarMesgEvent;
 using QBO.schema;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.schema;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using QBO.schema;
-using ProgressbarMesgEvent;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.schema;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using QBO.schema;
 using QBDTNextGen.schema;
+using Utilities;
 using static Utilities.Logger;
 using QBDTNextGen.QBDTRequestCreator;
 using QBDTNextGen.Peachtree;

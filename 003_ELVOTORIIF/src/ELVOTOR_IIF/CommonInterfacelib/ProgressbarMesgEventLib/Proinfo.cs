@@ -20,6 +20,12 @@ namespace CommonInterfacelib.ProgressbarMesgEventLib
             new JobStatusPublishingCalss(stb);
         }
 
+        // a progress step with an optional message, as the QBO converter publishes it
+        public static void PublishProgressBarMesg(double strep, string umesg = null)
+        {
+            PublishProgressBarMesg(strep, umesg, JOB_STATUS.INPROGRESS, null);
+        }
+
         public static void PublishJobStatus(JOB_STATUS jstatus)
         {
             new JobStatusPublishingCalss(jstatus);
