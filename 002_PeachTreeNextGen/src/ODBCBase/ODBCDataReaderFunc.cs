@@ -243,7 +243,7 @@ namespace PeachTreeNextGen
                     {
                         if (odbcDataReader.Read())
                         {
-                            numOfEntries = (int)GetValueFromTable("numOfEntries");
+                            numOfEntries = Convert.ToInt32(GetValueFromTable("numOfEntries"));
                             Logger.LoggerInstance.LogMessage(string.Format("starting transaction numentries ={0}", numOfEntries), Logger.MsgType.INFO);
                         }
                     }

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Odbc;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using CommonInterfacelib;
+using PeachTreeNextGen;
+using Xunit;
+
+namespace CCTNextGen.Tests
+{
+    // The Peachtree readers against the stand-in database (stubs/peachtree), called as 004 calls them.
+    public class PeachtreeReaderTests
+    {
+        const string Dsn = "Peachtree", User = "peachtree", Password = "peach";
+        static readonly string Root = FindRoot();
+
+        static string FindRoot()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "peachtree", "odbc.ini")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+            Utilities.Logger.LoggerInstance.SetWorkingDirectory(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "stubs", "peachtree", "odbc.ini"));
+            using (var conn = new OdbcConnection("DSN=" + Dsn + ";UID=" + User + ";PWD=" + Password + ";"))
+            {
+                conn.Open();
+                var sql = File.ReadAllText(Path.Combine(dir, "tests", "CCTNextGen.Tests", "PeachtreeCompany.sql"));
+                foreach (var stmt in sql.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0 && !s.StartsWith("--") || s.Contains("\n")))
+                    new OdbcCommand(stmt, conn).ExecuteNonQuery();
+            }
+            return dir;
+        }
+
+        // 004's way: queue of 100, the reader on its own thread, Pop until the completion marker.
+        static List<PechtreeBaseClass> ReadToQueue(string password)
+        {
+            InputSourceDataQueue<PechtreeBaseClass>.InitializeInputQueue();
+            InputSourceDataQueue<PechtreeBaseClass>.SetMaxQueueCount(100);
+            var reader = new Thread(() => { try { new PeachtreeDataManager(Dsn, User, password, false, true).ExtractPreachtreeData("Bellwether", 0x7E, true); } catch (Exception) { } });
+            reader.Start();
+            var got = new List<PechtreeBaseClass>();
+            var pop = Task.Run(() =>
+            {
+                while (!got.Any(o => o.pType == PeachtreeType.PEACHTREE_SUCCESSFULL_READ_COMPLETED))
+                    got.AddRange(InputSourceDataQueue<PechtreeBaseClass>.Pop());
+            });
+            Assert.True(pop.Wait(TimeSpan.FromSeconds(60)), "the queue never filled");
+            Assert.True(reader.Join(TimeSpan.FromMinutes(1)));
+            return got;
+        }
+
+        static T One<T>(List<PechtreeBaseClass> got, Func<T, bool> which = null) { return got.OfType<T>().Single(which ?? (o => true)); }
+
+        [Fact]
+        public void CompanyComesOutOnTheQueueInOrder()
+        {
+            var got = ReadToQueue(Password);
+            var kinds = got.Select(o => o.pType).Where((t, i) => i == 0 || got[i - 1].pType != t).Select(t => t.ToString().Replace("PEACHTREE_", ""));
+            Assert.Equal("ACCOUNT GENERAL_GL JOB_TYPES CUSTOMER_DEFAULTS CUSTOMERS SHIP_METHODS VENDOR_DEFAULTS VENDORS EMPLOYEES ITEM_DEFAULTS ITEMS " +
+                "SALES_TAX_CODES ITEM_TAX_TYPES ADJUSTMENT_JOURNAL TRANSACTION_COUNT PEACHTEE_TRANSACTION_START_DATE RECEIPTS CHECKS SALES_JOURNAL " +
+                "PURCHASE_JOURNAL PURCHASE_ORDER SALES_ORDERS PAYROLL_JOURNAL TRANSACTION_READ_COMPLETED GENERAL_JOURNAL SUCESS SUCCESSFULL_READ_COMPLETED",
+                string.Join(" ", kinds));
+            Assert.Equal(new[] { "1000", "1100", "2000", "4000", "6000", "1200" }, got.OfType<AccountInfo>().Select(a => a.id.IDName));
+            Assert.Equal(500m, got.OfType<AccountInfo>().First().totalBalance);
+            Assert.Equal(new[] { "Airborne", "Courier" }, got.OfType<ShipMethod>().Select(m => m.shippingMethod).Where(m => m != ""));
+            Assert.Equal(27, got.OfType<ItemTaxInfo>().Count());
+
+            var cust = One<PAW_Customer>(got);
+            Assert.Equal(new[] { "ALDRED", "Aldred Builders", "12 Oak St", "Site", "Macon" },
+                new[] { cust.id.IDName, cust.Name, cust.billToAddr.Line1, cust.shipToAddresses.shipToAddressList[0].Name, cust.shipToAddresses.shipToAddressList[0].City });
+            Assert.Equal("1 Main St", One<Vendor>(got).RemitToAddress.Line1);
+            Assert.Equal("Jane", One<PAW_Employee>(got).FirstName);
+            var item = One<PAW_Item>(got);
+            Assert.Equal(new[] { "WIDGET", "4000", "1200" }, new[] { item.id.IDName, item.GL_Sales_Account.IDName, item.GL_Inventory_Account.IDName });
+            var auth = One<SalesTaxCode>(got).authorities.authorityList.Single();
+            Assert.Equal(new object[] { 4m, "Acme Supply", "2000" }, new object[] { auth.rate, auth.vendorName, auth.accountID.IDName });
+
+            var adj = One<InvAdj_PAW_Item>(got);
+            Assert.Equal(new object[] { "WIDGET", 2m }, new object[] { adj.ItemId.IDName, adj.adjustmentItems.Single().quantity });
+            var receipt = One<ReceiptInfo>(got);
+            Assert.Equal(new object[] { "ALDRED", 100m }, new object[] { receipt.customerID.IDName, receipt.cashAmount });
+            var check = One<PAW_Payment>(got);
+            Assert.Equal(new object[] { "ACME", 40m, "6000" }, new object[] { check.vendorId.VendorId, check.paymentLines.Single().amount, check.paymentLines[0].accountNo.AccountNo });
+            var invoice = One<SalesJournal>(got, j => !j.creditMemoType);
+            Assert.Equal(new object[] { "INV1", "ALDRED", 100m, "WIDGET" }, new object[] { invoice.invoiceNumber, invoice.customerId.IDName, invoice.salesLineList.Single().amount, invoice.salesLineList[0].itemId.IDName });
+            Assert.Equal("CM1", One<SalesJournal>(got, j => j.creditMemoType).invoiceNumber);
+            var bill = One<Purchase>(got);
+            Assert.Equal(new object[] { "ACME", 60m, 60m }, new object[] { bill.vendorId.VendorId, bill.cashAmount, bill.purLineList.Single().amount });
+            var po = One<PurchaseOrder>(got);
+            Assert.Equal(new object[] { "PO1", "ACME", 5m }, new object[] { po.poNumber, po.vendorId.VendorId, po.PurchaseLines.Single().quantity });
+            var so = One<SalesOrder>(got);
+            Assert.Equal(new object[] { "SO1", "ALDRED", 2m }, new object[] { so.salesOrderNumber, so.customerId.IDName, so.solines.Single().quantity });
+            var pay = One<PayrollInfo>(got);
+            Assert.Equal(new object[] { "SMITH", "Gross", 800m }, new object[] { pay.emplID.IDName, pay.distributionList.Single().desc, pay.distributionList[0].pfAmount });
+            Assert.Equal(new[] { 10m, -10m }, One<GLJournalEntry>(got).transaction.Select(t => t.amount));
+        }
+    }
+}
