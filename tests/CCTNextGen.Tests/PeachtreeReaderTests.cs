@@ -4,7 +4,6 @@ using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using CommonInterfacelib;
 using PeachTreeNextGen;
 using Xunit;
@@ -15,23 +14,24 @@ namespace CCTNextGen.Tests
     public class PeachtreeReaderTests
     {
         const string Dsn = "Peachtree", User = "peachtree", Password = "peach";
-        static readonly string Root = FindRoot();
+        const uint Everything = 0x7E; // DataConversionLevel: accounts, items, customers, vendors, employees, transactions
 
-        static string FindRoot()
+        // As the program does before converting: open the log; then point unixODBC at the stand-in's DSN
+        // and write the small company into it.
+        static PeachtreeReaderTests()
         {
             var dir = AppDomain.CurrentDomain.BaseDirectory;
+            Utilities.Logger.LoggerInstance.SetWorkingDirectory(dir.TrimEnd('/', '\\'));
             while (!File.Exists(Path.Combine(dir, "stubs", "peachtree", "odbc.ini")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-            Utilities.Logger.LoggerInstance.SetWorkingDirectory(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "stubs", "peachtree", "odbc.ini"));
             using (var conn = new OdbcConnection("DSN=" + Dsn + ";UID=" + User + ";PWD=" + Password + ";"))
             {
                 conn.Open();
                 var sql = File.ReadAllText(Path.Combine(dir, "tests", "CCTNextGen.Tests", "PeachtreeCompany.sql"));
-                foreach (var stmt in sql.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0 && !s.StartsWith("--") || s.Contains("\n")))
+                foreach (var stmt in sql.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0))
                     new OdbcCommand(stmt, conn).ExecuteNonQuery();
             }
-            return dir;
         }
 
         // 004's way: queue of 100, the reader on its own thread, Pop until the completion marker.
@@ -39,17 +39,23 @@ namespace CCTNextGen.Tests
         {
             InputSourceDataQueue<PechtreeBaseClass>.InitializeInputQueue();
             InputSourceDataQueue<PechtreeBaseClass>.SetMaxQueueCount(100);
-            var reader = new Thread(() => { try { new PeachtreeDataManager(Dsn, User, password, false, true).ExtractPreachtreeData("Bellwether", 0x7E, true); } catch (Exception) { } });
-            reader.Start();
+            var reader = Start(() => { try { new PeachtreeDataManager(Dsn, User, password, false, true).ExtractPreachtreeData("Bellwether", Everything, true); } catch (Exception) { } });
             var got = new List<PechtreeBaseClass>();
-            var pop = Task.Run(() =>
+            var pop = Start(() =>
             {
                 while (!got.Any(o => o.pType == PeachtreeType.PEACHTREE_SUCCESSFULL_READ_COMPLETED))
                     got.AddRange(InputSourceDataQueue<PechtreeBaseClass>.Pop());
             });
-            Assert.True(pop.Wait(TimeSpan.FromSeconds(60)), "the queue never filled");
-            Assert.True(reader.Join(TimeSpan.FromMinutes(1)));
+            Assert.True(pop.Join(TimeSpan.FromSeconds(60)), "the queue never filled");
+            Assert.True(reader.Join(TimeSpan.FromSeconds(60)), "the reader did not end");
             return got;
+        }
+
+        static Thread Start(ThreadStart work)
+        {
+            var thread = new Thread(work) { IsBackground = true };
+            thread.Start();
+            return thread;
         }
 
         static T One<T>(List<PechtreeBaseClass> got, Func<T, bool> which = null) { return got.OfType<T>().Single(which ?? (o => true)); }
@@ -96,6 +102,36 @@ namespace CCTNextGen.Tests
             var pay = One<PayrollInfo>(got);
             Assert.Equal(new object[] { "SMITH", "Gross", 800m }, new object[] { pay.emplID.IDName, pay.distributionList.Single().desc, pay.distributionList[0].pfAmount });
             Assert.Equal(new[] { 10m, -10m }, One<GLJournalEntry>(got).transaction.Select(t => t.amount));
+        }
+
+        [Fact]
+        public void CompanyExportsToXmlFiles()
+        {
+            // The readers join the path with "\\": on Linux each file is one name beside the working directory.
+            var export = Directory.GetCurrentDirectory() + @"\ExportedFiles\Bellwether\";
+            foreach (var old in Directory.GetFiles(Path.GetDirectoryName(export), Path.GetFileName(export) + "*")) File.Delete(old);
+            bool done = false;
+            var job = Start(() => done = new PeachtreeDataManager(Dsn, User, Password, true, false).ExtractPreachtreeData("Bellwether", Everything, true));
+            Assert.True(job.Join(TimeSpan.FromSeconds(90)) && done, "the export did not finish");
+            var expected = new Dictionary<string, string> {
+                { "accounts", "Accounts Receivable" }, { "jobTypes", "REMODEL" }, { "CustomerDefaults", "Net due in 30 days" },
+                { "Customers", "12 Oak St" }, { "shipMethods", "Courier" }, { "VendorDefaults", "Net due in 30 days" },
+                { "vendors", "Acme Supply" }, { "Employees", "Jane" }, { "ItemDefaults", "PAW_InventoryItem_Default" },
+                { "Items", "WIDGET" }, { "salestaxcodes", "Georgia State" }, { "ItemTaxTypes", "Exempt" },
+                { "adjustmentJournal", "WIDGET" }, { "receipts", "R100" }, { "checks", "1001" }, { "SalesJournal", "CM1" },
+                { "PurchaseJournal", "B100" }, { "PurchaseOrders", "PO1" }, { "SalesOrders", "SO1" },
+                { "PayrollJournal", "Gross" }, { "generalJournal", "GJ1" } };
+            foreach (var file in expected)
+                Assert.True(File.Exists(export + file.Key + ".xml") && File.ReadAllText(export + file.Key + ".xml").Contains(file.Value), file.Key);
+        }
+
+        [Fact]
+        public void RefusedLoginGivesReadErrorsAndEnds()
+        {
+            var got = ReadToQueue("wrong");
+            Assert.Equal(14, got.Count(o => o.pType == PeachtreeType.PEACHTREE_DATA_READ_ERROR));
+            Assert.All(got, o => Assert.Equal(0u, o.totalCount));
+            Assert.Equal(PeachtreeType.PEACHTREE_SUCESS, got.Last(o => o.pType != PeachtreeType.PEACHTREE_SUCCESSFULL_READ_COMPLETED).pType);
         }
     }
 }
