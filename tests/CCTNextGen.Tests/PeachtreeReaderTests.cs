@@ -8,6 +8,9 @@ using CommonInterfacelib;
 using PeachTreeNextGen;
 using Xunit;
 
+// The readers, the queue and the converters keep static state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CCTNextGen.Tests
 {
     // The Peachtree readers against the stand-in database (stubs/peachtree), called as 004 calls them.
@@ -64,7 +67,7 @@ namespace CCTNextGen.Tests
         public void CompanyComesOutOnTheQueueInOrder()
         {
             var got = ReadToQueue(Password);
-            var kinds = got.Select(o => o.pType).Where((t, i) => i == 0 || got[i - 1].pType != t).Select(t => t.ToString().Replace("PEACHTREE_", ""));
+            var kinds = got.Select(o => o.pType).Where((t, i) => i == 0 || got[i - 1].pType != t).Select(t => Enum.GetNames(typeof(PeachtreeType)).First(n => n.StartsWith("PEACH") && t.Equals(Enum.Parse(typeof(PeachtreeType), n))).Replace("PEACHTREE_", ""));
             Assert.Equal("ACCOUNT GENERAL_GL JOB_TYPES CUSTOMER_DEFAULTS CUSTOMERS SHIP_METHODS VENDOR_DEFAULTS VENDORS EMPLOYEES ITEM_DEFAULTS ITEMS " +
                 "SALES_TAX_CODES ITEM_TAX_TYPES ADJUSTMENT_JOURNAL TRANSACTION_COUNT PEACHTEE_TRANSACTION_START_DATE RECEIPTS CHECKS SALES_JOURNAL " +
                 "PURCHASE_JOURNAL PURCHASE_ORDER SALES_ORDERS PAYROLL_JOURNAL TRANSACTION_READ_COMPLETED GENERAL_JOURNAL SUCESS SUCCESSFULL_READ_COMPLETED",
