@@ -23,6 +23,11 @@ namespace CCTNextGen.Tests
         // and write the small company into it.
         static PeachtreeReaderTests()
         {
+            LoadCompany();
+        }
+
+        internal static void LoadCompany()
+        {
             var dir = AppDomain.CurrentDomain.BaseDirectory;
             Utilities.Logger.LoggerInstance.SetWorkingDirectory(dir.TrimEnd('/', '\\'));
             while (!File.Exists(Path.Combine(dir, "stubs", "peachtree", "odbc.ini")))
