@@ -2,7 +2,7 @@
 # Stands in for Peachtree's Pervasive database engine: starts a MariaDB server on 127.0.0.1 with a
 # private data directory, creates the Peachtree database, its user and tables (schema.sql).
 # The DSN is declared in odbc.ini next to this script (the tests point ODBCINI at it).
-# Safe to run again: a running server is reused and the tables are created afresh.
+# Safe to run again: a running server is reused; the tables are recreated only when schema.sql changes.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 base=/tmp/peachtree-standin
@@ -25,7 +25,10 @@ if ! mysqladmin --socket="$sock" -uroot ping >/dev/null 2>&1; then
     done
 fi
 
-sql <<SQL
+# (Re)create the tables only when schema.sql changed, so a second run does not disturb running tests.
+sum="$(md5sum <"$here/schema.sql")"
+if [ "$(cat "$base/schema.sum" 2>/dev/null)" != "$sum" ] || ! sql -e "USE peachtree" 2>/dev/null; then
+    sql <<SQL
 DROP DATABASE IF EXISTS peachtree;
 CREATE DATABASE peachtree;
 CREATE USER IF NOT EXISTS 'peachtree'@'localhost' IDENTIFIED BY 'peach';
@@ -33,5 +36,7 @@ CREATE USER IF NOT EXISTS 'peachtree'@'127.0.0.1' IDENTIFIED BY 'peach';
 GRANT ALL ON peachtree.* TO 'peachtree'@'localhost';
 GRANT ALL ON peachtree.* TO 'peachtree'@'127.0.0.1';
 SQL
-sql peachtree <"$here/schema.sql"
+    sql peachtree <"$here/schema.sql"
+    echo "$sum" >"$base/schema.sum"
+fi
 echo "Peachtree stand-in ready on 127.0.0.1:$port (DSN Peachtree, user peachtree)"

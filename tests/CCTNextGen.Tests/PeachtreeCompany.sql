@@ -1,4 +1,6 @@
--- A small Peachtree company for the reader tests (written into the stand-in by PeachtreeReaderTests).
+-- A small Peachtree company for the reader tests (written into the stand-in by PeachtreeReaderTests), in one transaction
+-- so that a test run elsewhere reading the same stand-in sees either the old or the new rows.
+START TRANSACTION;
 DELETE FROM Chart; DELETE FROM General_GL; DELETE FROM Jobs; DELETE FROM Customers; DELETE FROM General_AR;
 DELETE FROM Address; DELETE FROM Contacts; DELETE FROM General_INV; DELETE FROM General_AP; DELETE FROM Vendors;
 DELETE FROM Employee; DELETE FROM LineItem; DELETE FROM Tax_Code; DELETE FROM Tax_Authority;
@@ -50,3 +52,4 @@ INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, VendorRecordNum
   (8, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (8, 1, 0, 0, 0, 1, 4, 0, 2, 25, 2, 25, -50, 'Widgets', 1),
   (9, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (9, 1, 0, 0, 0, 0, 5, 1, 0, 0, 0, 0, 800, 'Gross', 0),
   (10, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 10, 'Transfer in', 0), (10, 2, 0, 0, 0, 0, 4, 0, 0, 0, 0, 0, -10, 'Transfer out', 0);
+COMMIT;
