@@ -12,7 +12,8 @@ namespace PeachTreeNextGen
         SUCCESS,
         ERROR_FAILED_TO_CONNECT,
         ERROR_FAILED_TO_READ,
-        ERROR_UNKNOWN
+        ERROR_UNKNOWN,
+        ODBC_INVALID = ERROR_FAILED_TO_CONNECT
     }
 
     // The lists and transactions to read, as the bits of Utilities.DataConversionLevel.List_Transactions

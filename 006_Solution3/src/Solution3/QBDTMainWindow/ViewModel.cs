@@ -147,6 +147,7 @@ namespace CCTNextGen.ViewModel
             {
                 sType = SourceTypes.Peachtree;
             }
+            else if (InputSourceInfo.SelectedSource == "QBO") sType = SourceTypes.QBO;
             return sType;
         }
 

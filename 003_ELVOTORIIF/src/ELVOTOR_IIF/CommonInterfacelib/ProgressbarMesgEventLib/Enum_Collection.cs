@@ -4,6 +4,8 @@ namespace CommonInterfacelib
     {
         QBO,
         PEACHTREE,
-        QBDT
+        QBDT,
+        // Names used by the wizard for the same sources
+        Peachtree = PEACHTREE, SELCT_QB_COMPANY = QBO, NotSeleced = -1
     }
 }
