@@ -5,6 +5,7 @@ namespace CommonInterfacelib
         QBO,
         PEACHTREE,
         QBDT,
+        FenriVexDesktop = QBDT,
         // Names used by the wizard for the same sources
         Peachtree = PEACHTREE, SELCT_QB_COMPANY = QBO, NotSeleced = -1
     }
