@@ -4,7 +4,6 @@ namespace QBInstanceFinder
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    [TypeIdentifier("0f788034-0ec6-4eb8-8803-6bd9305a69ef", "QBInstanceFinder.FLAVORMATCHTYPE")]
     public enum FLAVORMATCHTYPE
     {
         ANY_FLAVOR,
@@ -12,7 +11,7 @@ namespace QBInstanceFinder
         MATCH_FLAVOR
     }
 
-    [ComImport, Guid("6FBA4AED-1E0F-42C8-B564-DC42E218D976"), TypeIdentifier]
+    [ComImport, Guid("6FBA4AED-1E0F-42C8-B564-DC42E218D976")]
     public interface IInstalledInstanceInfo
     {
         string flavor
@@ -46,7 +45,6 @@ namespace QBInstanceFinder
         void RegisterAsServer();
     }
 
-    [TypeIdentifier("0f788034-0ec6-4eb8-8803-6bd9305a69ef", "QBInstanceFinder.VERSIONMATCHTYPE")]
     public enum VERSIONMATCHTYPE
     {
         ANY_VERSION,
@@ -54,7 +52,6 @@ namespace QBInstanceFinder
         EXACT_VERSION
     }
 
-    [TypeIdentifier("0f788034-0ec6-4eb8-8803-6bd9305a69ef", "QBInstanceFinder.VERSIONTYPE")]
     public enum VERSIONTYPE
     {
         VERSION_TYPE_NOT_APPLICABLE,
