@@ -1,5 +1,8 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using CommonInterfacelib;
+
+[assembly: InternalsVisibleTo("CCTNextGen.Tests")]
 
 namespace CCTNextGen
 {
