@@ -19,6 +19,8 @@ namespace CCTNextGen.Model
         public void UpdateQBVersion(string productName)
         {
             QBVersion.Add(productName);
+            // the first product found is the one offered
+            if (SelectedQBProductName == null) SelectedQBProductName = productName;
         }
     }
 
