@@ -6,6 +6,7 @@ using CCTNextGen.DataAccess.Peachtree;
 using CCTNextGen.DataAccess.QBDT;
 using CCTNextGen.DataAccess.QBO;
 using CCTNextGen.Model;
+using Microsoft.Win32;
 using Utilities;
 using Xunit;
 
@@ -14,44 +15,44 @@ namespace CCTNextGen.Tests
     // The data access under the wizard's screens: FenriVex products, the Peachtree login, the QBO export.
     public class WizardDataAccessTests
     {
-        static string Root()
+        static readonly string Root = AppDomain.CurrentDomain.BaseDirectory;
+
+        // The repository's root; the log file is opened once (the data access logs)
+        static WizardDataAccessTests()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "stubs")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+            while (!Directory.Exists(Path.Combine(Root, "stubs")))
+                Root = Path.GetDirectoryName(Root.TrimEnd('/', '\\'));
             Logger.LoggerInstance.SetWorkingDirectory(Path.GetTempPath());
-            return dir;
         }
 
-        // QBDT Utilities.FindQb gets the finder by COM activation (CLSID), which Mono does not have; the finder
-        // stand-in is asked here the way FindQb asks it, and its answer is turned into a product as FindQb does.
-        static QBDTInstationInfoCalss Product(short majorVersion)
+        static string Declare(short majorVersion, string product)
         {
-            Root();
-            FenriVex.Installation.Declare(28, "pro", "FenriVex Pro 2018", Path.Combine(Path.GetTempPath(), "QBW32.EXE"));
-            QBInstanceFinder.IInstalledInstanceInfo found = new QBInstanceFinder.InstalledInstanceFinder().GetInstallation("pro", QBInstanceFinder.FLAVORMATCHTYPE.MATCH_FLAVOR, 28, QBInstanceFinder.VERSIONMATCHTYPE.EXACT_VERSION, QBInstanceFinder.VERSIONTYPE.MATCH_MAJOR_VERSION);
-            return new QBDTInstationInfoCalss(found.flavor, found.stratum, majorVersion, found.exePath);
+            FenriVex.Installation.Declare(majorVersion, "pro", product, Path.Combine(Path.GetTempPath(), "QBW32.EXE"));
+            return FenriVex.Installation.KeyPath(majorVersion, "pro");
         }
 
         [Fact]
-        public void ListsTheInstalledFenriVexProductByItsRegistryName()
+        public void ListsTheInstalledFenriVexProduct()
         {
-            QBDTInstationInfoCalss product = Product(28);
-            Assert.Equal("FenriVex Pro 2018", product.QBProductName);
-            Assert.Equal("pro", product.Flavor);
+            Declare(28, "FenriVex Pro 2018");
+            QBDTCompanyInfo info = new QBDTCompanyInfo();
+            Assert.Contains("FenriVex Pro 2018", info.GetQBCompanyInfo().QBVersion);
+            QBDTInstationInfoCalss product = info.GetQBInfoUtility.GetQBDTProductInfo.Find(p => p.QBProductName == "FenriVex Pro 2018");
+            Assert.Equal(new object[] { "pro", (short)28 }, new object[] { product.Flavor, product.MajorVersion });
         }
 
         [Fact]
-        public void AProductWithoutARegistryNameIsNotListed()
+        public void AProductWithoutItsRegistryNameIsLeftOut()
         {
-            Exception e = Assert.Throws<Exception>(() => Product(29));
-            Assert.Equal("failed find product name in registry", e.Message);
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Declare(29, "FenriVex Pro 2019"), true))
+                key.DeleteValue("Product");
+            Assert.DoesNotContain(new QBDTCompanyInfo().GetQBInfoUtility.GetQBDTProductInfo, p => p.MajorVersion == 29);
         }
 
         // Logs into the stand-in DSN (stubs/peachtree) as the Peachtree screen does once the DSN is made.
         static DSNSetupClass Login(string password)
         {
-            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Root(), "stubs", "peachtree", "odbc.ini"));
+            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Root, "stubs", "peachtree", "odbc.ini"));
             using (OdbcConnection conn = new OdbcConnection("DSN=Peachtree;UID=peachtree;PWD=peach;"))
             {
                 conn.Open();

@@ -34,7 +34,7 @@ namespace CCTNextGen.DataAccess.QBDT
                 {
                     try
                     {
-                        QBInstanceFinder.InstalledInstanceFinder finder = (QBInstanceFinder.InstalledInstanceFinder)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("77AD5847-AE1B-4193-9F15-6E9B2D811E4D")));
+                        QBInstanceFinder.InstalledInstanceFinder finder = new QBInstanceFinder.InstalledInstanceFinder();
                         QBInstanceFinder.IInstalledInstanceInfo instanceInfo = finder.GetInstallation(flavorName, QBInstanceFinder.FLAVORMATCHTYPE.MATCH_FLAVOR, majorVersion, QBInstanceFinder.VERSIONMATCHTYPE.EXACT_VERSION, QBInstanceFinder.VERSIONTYPE.MATCH_MAJOR_VERSION);
                         if (instanceInfo != null)
                         {
@@ -73,7 +73,7 @@ namespace CCTNextGen.DataAccess.QBDT
                 QBInstanceFinder.IInstalledInstanceInfo instanceInfo;
                 do
                 {
-                    finder = (QBInstanceFinder.InstalledInstanceFinder)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("77AD5847-AE1B-4193-9F15-6E9B2D811E4D")));
+                    finder = new QBInstanceFinder.InstalledInstanceFinder();
                     instanceInfo = finder.GetInstallation(qbdtInfo.Flavor, QBInstanceFinder.FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajorVersion, QBInstanceFinder.VERSIONMATCHTYPE.EXACT_VERSION, QBInstanceFinder.VERSIONTYPE.MATCH_MAJOR_VERSION);
                 } while (instanceInfo == null || string.Compare(instanceInfo.exePath, qbdtInfo.QBWExePath) != 0);
                 instanceInfo.RegisterAsServer();
