@@ -6,6 +6,7 @@ namespace CommonInterfacelib
         PEACHTREE,
         QBDT,
         FenriVexDesktop = QBDT,
-        Peachtree = PEACHTREE
+        // Names used by the wizard for the same sources
+        Peachtree = PEACHTREE, SELCT_QB_COMPANY = QBO, NotSeleced = -1
     }
 }
