@@ -37,7 +37,7 @@ namespace QBDTNextGen.QBODst
                     ItemLineAdd itemline = new ItemLineAdd();
                     itemline.desc = tdetials.MemoText;
                     itemline.quantity = Decimal.Round(tdetials.Quantity, 5);
-                    itemline.cost = tdetials.ExchangeRate;
+                    itemline.cost = Convert.ToDecimal(tdetials.Rate);
                     itemline.amount = Decimal.Round(tdetials.Amount, 2);
                     if (itemline.amount < 0) // withit it it takes negative value
                         itemline.amount *= -1;

@@ -31,7 +31,7 @@ namespace QBDTNextGen.QBODst
 
         public ConversionMgr(ConnectionManager cmanger)
         {
-            qbReqProcessor = new QBRequestProcessor(cmanger);
+            qbReqProcessor = PeachtreeConversion.qbReqProcessor = new QBRequestProcessor(cmanger);
             qbXMLMaxVer = cmanger.GetMaxXMLVersion();
             isAccNumRequired = cmanger.GetAccountNumberFlag();
             prostrepsPerTans = Convert.ToDouble(100) / Convert.ToDouble(QBODst.ConversionMgr.numTypeTrans);
