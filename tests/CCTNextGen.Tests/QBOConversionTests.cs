@@ -11,7 +11,6 @@ using Xunit;
 
 namespace CCTNextGen.Tests
 {
-    [Collection("QBO queue")]
     public class QBOConversionTests
     {
         // One export row: Row("Accounts", "AccountID=1", "Name=Checking") gives <Accounts><AccountID>1</AccountID>...</Accounts>.
@@ -32,6 +31,18 @@ namespace CCTNextGen.Tests
 
         [Fact]
         public void ConvertsQBOExportIntoCompanyFile()
+        {
+            // the converters keep their lists and names in static fields: convert in an application domain of its own
+            System.AppDomain domain = System.AppDomain.CreateDomain("qbo-conversion", null, System.AppDomain.CurrentDomain.SetupInformation);
+            try { domain.DoCallBack(Run); } finally { System.AppDomain.Unload(domain); }
+        }
+
+        static void Run()
+        {
+            try { Convert(); } catch (System.Exception e) { throw new System.Exception(e.ToString()); }
+        }
+
+        static void Convert()
         {
             string dir = Path.Combine(Path.GetTempPath(), "qbo-conversion");
             if (Directory.Exists(dir)) Directory.Delete(dir, true);

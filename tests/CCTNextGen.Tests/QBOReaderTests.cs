@@ -10,7 +10,6 @@ using Xunit;
 
 namespace CCTNextGen.Tests
 {
-    [Collection("QBO queue")]
     public class QBOReaderTests
     {
         static readonly string[] Tables = { "Accounts", "Terms", "Contacts", "Addresses", "PaymentMethods", "Customers", "Vendors", "Employees", "Items", "TxDetails", "ARAPCreditPmntChargeLinks", "TxHeaders" };
