@@ -45,7 +45,9 @@ namespace CCTNextGen.Tests
         }
 
         [Fact]
-        public void ConvertsPeachtreeListsAndInvoiceIntoCompanyFile()
+        public void ConvertsPeachtreeListsAndInvoiceIntoCompanyFile() { Isolation.Run(ConvertListsAndInvoice); }
+
+        static void ConvertListsAndInvoice()
         {
             string file;
             PeachtreeConversion pcon = Open(Path.Combine(Path.GetTempPath(), "fenrivex-conversion"), out file);
@@ -88,7 +90,9 @@ namespace CCTNextGen.Tests
         }
 
         [Fact]
-        public void RefusedCustomerGoesToUserErrorLogAndConversionGoesOn()
+        public void RefusedCustomerGoesToUserErrorLogAndConversionGoesOn() { Isolation.Run(ConvertRefusedCustomer); }
+
+        static void ConvertRefusedCustomer()
         {
             string dir = Path.Combine(Path.GetTempPath(), "fenrivex-refused");
             string file;

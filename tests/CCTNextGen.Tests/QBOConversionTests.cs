@@ -32,9 +32,7 @@ namespace CCTNextGen.Tests
         [Fact]
         public void ConvertsQBOExportIntoCompanyFile()
         {
-            // the converters keep their lists and names in static fields: convert in an application domain of its own
-            System.AppDomain domain = System.AppDomain.CreateDomain("qbo-conversion", null, System.AppDomain.CurrentDomain.SetupInformation);
-            try { domain.DoCallBack(Run); } finally { System.AppDomain.Unload(domain); }
+            Isolation.Run(Run);
         }
 
         static void Run()

@@ -43,7 +43,6 @@ namespace QBDTNextGen.QBODst
             {
                 try
                 {
-                    reqID++;
                     AccountAddRq accountAddRq = new AccountAddRq();
                     accountAddRq.accAdd = new AccountAdd();
 
@@ -111,6 +110,7 @@ namespace QBDTNextGen.QBODst
                     }
 
                     accAddRqlist.Add(accountAddRq);
+                    reqID++;
                 }
                 catch (Exception e)
                 {
