@@ -12,12 +12,13 @@ using Xunit;
 
 namespace CCTNextGen.Tests
 {
-    // Whole conversions through QBDTConversionMangaer, as the wizard runs them, into the FenriVex stand-in.
+    // Conversions through QBDTConversionMangaer as the wizard runs them, into the FenriVex stand-in.
     public class ConversionManagerTests
     {
-        readonly List<Proinfo> statuses = new List<Proinfo>();
+        internal static readonly List<Proinfo> statuses = new List<Proinfo>();
 
-        ConversionData Data(string name)
+        // What the wizard hands the conversion manager for a Peachtree source; opens the log and listens to the statuses.
+        internal static ConversionData Data(string name, string password)
         {
             string dir = Path.Combine(Path.GetTempPath(), "conversion-" + name);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -25,28 +26,48 @@ namespace CCTNextGen.Tests
             string exe = Path.Combine(dir, "QBW32.EXE");
             FenriVex.Installation.Declare(28, "pro", "FenriVex Pro 2018", exe);
             Logger.LoggerInstance.SetWorkingDirectory(dir);
-            ConversionData.CancelConversion = false;
             JobStatusPublishingCalss.OnProEvent += (s, e) => { lock (statuses) statuses.Add(e.GetEventData()); };
             return new ConversionData
             {
-                peachtreeInfo = new PeachtreeInfo { DBName = "Peachtree", DBUserName = "peachtree", DBPassword = "peach" },
+                peachtreeInfo = new PeachtreeInfo { DBName = "Peachtree", DBUserName = "peachtree", DBPassword = password },
                 PTCompanyName = "Bellwether", QBCompanyFile = Path.Combine(dir, name + ".QBW"), QBWExePath = exe, MajVersion = 28, Flavor = "pro",
-                DataConversionLevel = new DataConversionLevel { List_Transactions = 0x7E, ImportAllHistoricalTr = true }, ConvertToQB = true, LogFileToUse = dir
+                DataConversionLevel = new DataConversionLevel { List_Transactions = 0x7E, ImportAllHistoricalTr = true }, LogFileToUse = dir, QBDataLog = true
             };
         }
 
         [Fact]
-        public void ConvertsPeachtreeCompany()
+        public void CancelStopsReaderAndConverter() { Isolation.Run(Cancel); }
+
+        static void Cancel()
         {
             PeachtreeReaderTests.LoadCompany();
-            ConversionData data = Data("peachtree");
+            ConversionData data = Data("cancel", "peach");
             QBDTConversionMangaer mgr = new QBDTConversionMangaer(data, SourceTypes.Peachtree);
             Assert.True(mgr.InitializeConversion());
-            Assert.True(mgr.StartConversionEngine());
-            XElement company = XDocument.Load(data.QBCompanyFile).Root;
-            File.Copy(data.QBCompanyFile, "/tmp/e2e/peachtree.xml", true);
-            Proinfo last = statuses.Last();
-            Assert.Equal(JOB_STATUS.JOB_COMPLETED, last.JobStatus);
+            bool? done = null;
+            Thread run = new Thread(() => done = mgr.StartConversionEngine()) { IsBackground = true };
+            run.Start();
+            Thread.Sleep(1000);
+            mgr.CancelConverion(true);
+            Assert.True(run.Join(TimeSpan.FromSeconds(60)), "the conversion did not stop");
+            Assert.False(done);
+            Assert.Empty(XDocument.Load(data.QBCompanyFile).Root.Elements("CustomerRet"));
+            Assert.DoesNotContain(statuses, p => p.JobStatus == JOB_STATUS.JOB_COMPLETED);
+        }
+
+        [Fact]
+        public void RefusedPeachtreeLoginEndsWithoutHanging() { Isolation.Run(RefusedLogin); }
+
+        static void RefusedLogin()
+        {
+            ConversionData data = Data("refused", "wrong");
+            QBDTConversionMangaer mgr = new QBDTConversionMangaer(data, SourceTypes.Peachtree);
+            Assert.True(mgr.InitializeConversion());
+            Thread run = new Thread(() => mgr.StartConversionEngine()) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(TimeSpan.FromSeconds(60)), "the conversion hung");
+            Assert.Contains(statuses, p => p.JobStatus == JOB_STATUS.JOB_ERROR && p.UserMsg == "Failed extract Accounts from Peachtree Data base");
+            Assert.Empty(XDocument.Load(data.QBCompanyFile).Root.Elements("CustomerRet"));
         }
     }
 }

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using QBDTNextGen;
-using QBDTNextGen.QBODst;
+using CommonInterfacelib;
+using CommonInterfacelib.ProgressbarMesgEventLib;
+using QBDTConversionToolLib;
 using QBO;
-using QBO.schema;
 using Utilities;
 using Xunit;
 
@@ -42,24 +42,11 @@ namespace CCTNextGen.Tests
 
         static void Convert()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "qbo-conversion");
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            Directory.CreateDirectory(dir);
-            Logger.LoggerInstance.SetWorkingDirectory(dir);
-            UserErrorLogCSVFileWriter.UserErrorLogWriter.SetUserErrorLogFileName(Path.Combine(dir, "Test Co"));
-            string exe = Path.Combine(dir, "QBW32.EXE");
-            FenriVex.Installation.Declare(28, "pro", "FenriVex Pro 2018", exe);
-            string file = Path.Combine(dir, "Test Co.QBW");
-            ConnectionManager cm = new ConnectionManager(new QBDTInformation { CompanyFileName = file, QBW2ExePath = exe, Company = "Test Co", MajVersion = 28, Flavor = "pro" }, Path.Combine(dir, "conversion.log"));
-            Assert.True(cm.CreateCompanyFile());
-            Assert.True(cm.OpenQBSDKNormally());
-            ConversionMgr cMgr = new ConversionMgr(cm);
-
             string export = QBOReaderTests.WriteExport("qbo-conversion", new Dictionary<string, string> {
                 { "Accounts", Row("Accounts", "AccountID=1", "AccountTypeID=1", "Name=Checking") + Row("Accounts", "AccountID=2", "AccountTypeID=2", "Name=Accounts Receivable")
                     + Row("Accounts", "AccountID=3", "AccountTypeID=3", "Name=Inventory Asset") + Row("Accounts", "AccountID=4", "AccountTypeID=6", "Name=Accounts Payable")
                     + Row("Accounts", "AccountID=5", "AccountTypeID=11", "Name=Sales") + Row("Accounts", "AccountID=6", "AccountTypeID=12", "Name=Cost of Goods Sold")
-                    + Row("Accounts", "AccountID=7", "AccountTypeID=13", "Name=Rent", "ParentID=0") },
+                    + Row("Accounts", "AccountID=7", "AccountTypeID=13", "Name=Rent", "ParentID=0") + Row("Accounts", "AccountID=8", "AccountTypeID=13", "Name=Old Rent", "Hidden=true") },
                 { "Terms", Row("Terms", "TermID=1", "FullName=Net 30", "DaysFromDate=30") },
                 { "Addresses", Row("Addresses", "AddressID=1", "AddressLines=12 Main St", "City=Springfield", "State=IL", "PostalCode=62701") },
                 { "Contacts", Row("Contacts", "ContactID=1", "AddressID=1", "FirstName=Ann", "LastName=Aldred", "Telephone1=555-0100") + Row("Contacts", "ContactID=2", "FirstName=Dana", "LastName=Fox") },
@@ -88,25 +75,13 @@ namespace CCTNextGen.Tests
                 { "ARAPCreditPmntChargeLinks", Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1001", "CreditSequence=1", "ChargeTxId=1000", "Amount=150")
                     + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1004", "CreditTxID=1004", "CreditSequence=1", "ChargeTxId=1003", "Amount=350") } });
 
-            foreach (QBOSchemaBaseClass obj in QBOReaderTests.Read(export))
-            {
-                switch (obj.qboType)
-                {
-                    case QBOType.Accounts: cMgr.AddAccounts((AccountsTable)obj); break;
-                    case QBOType.Addresses: cMgr.AddAddress((AddressesTable)obj); break;
-                    case QBOType.Contacts: cMgr.AddContacts((ContactsTable)obj); break;
-                    case QBOType.PaymentMethods: cMgr.AddPaymentMethod((PaymentMethodsTable)obj); break;
-                    case QBOType.ARAPCreditPmntChargeLinks: cMgr.SaveARAPCreditPmntChargeLinks((ARAPCreditPmntChargeLinksTable)obj); break;
-                    case QBOType.TxDetails: cMgr.SaveTxDetails((TxDetailsTable)obj); break;
-                    case QBOType.TxHeaders: cMgr.Transactions((TxHeadersTable)obj); break;
-                    case QBOType.Customers: cMgr.AddCustomer((CustomersTable)obj); break;
-                    case QBOType.Employees: cMgr.AddEmployee((EmployeesTable)obj); break;
-                    case QBOType.Items: cMgr.AddItems((ItemsTable)obj); break;
-                    case QBOType.Terms: cMgr.AddTerms((TermsTable)obj); break;
-                    case QBOType.Vendors: cMgr.AddVendors((VendorsTable)obj); break;
-                    case QBOType.QuickBoooks_read_sucess: cMgr.PushInavtiveAccounts(); break;
-                }
-            }
+            // as the wizard runs it: the QBO source through the conversion manager
+            ConversionData data = ConversionManagerTests.Data("qbo", null);
+            data.qboInfo = new QBOConversionInfo { XMLFileName = export, CompanyName = "Test Co" };
+            QBDTConversionMangaer mgr = new QBDTConversionMangaer(data, SourceTypes.QBO);
+            Assert.True(mgr.InitializeConversion());
+            Assert.True(mgr.StartConversionEngine());
+            string file = data.QBCompanyFile;
 
             XElement company = XDocument.Load(file).Root;
             System.Func<string, XElement> held = k => company.Elements(k.Split(':')[0] + "Ret").Single(e => (string)e.Element("FullName") == k.Split(':')[1] || (string)e.Element("RefNumber") == k.Split(':')[1]);
@@ -120,6 +95,8 @@ namespace CCTNextGen.Tests
             Assert.Equal("10", (string)held("Bill:B-1").Element("ItemLineRet").Element("Cost"));
             Assert.Equal("B-1", (string)held("BillPaymentCheck:501").Element("AppliedToTxnRet").Element("RefNumber"));
             Assert.Equal("0.00", (string)held("Bill:B-1").Element("AmountDue"));
+            Assert.Equal(new[] { "true", "false" }, new[] { "Account:Rent", "Account:Old Rent" }.Select(k => (string)held(k).Element("IsActive")));
+            Assert.Equal(JOB_STATUS.JOB_COMPLETED, ConversionManagerTests.statuses.Last().JobStatus);
         }
     }
 }
