@@ -314,7 +314,7 @@ namespace PeachTreeNextGen
                                     Component c = new Component();
                                     c.Component_Number = i;
                                     c.itemRecno = bomReader.GetInt32(bomReader.GetOrdinal(strItemCol));
-                                    c.Qty_Needed = item.Last_Unit_Cost = decimal.Round(bomReader.GetDecimal(bomReader.GetOrdinal(strQtyCol)), 5);
+                                    c.Qty_Needed = decimal.Round(bomReader.GetDecimal(bomReader.GetOrdinal(strQtyCol)), 5);
                                     item.components.component.Add(c);
                                 }
                                 if (item.Number_of_Components == 0) // answer not found, add in empty Component

@@ -58,7 +58,7 @@ namespace QBDTNextGen.Peachtree
                         invAss.itemInvRef.fname = QBDTUtility.GetProperString(comp.componentId.id, 31);
                     }
 
-                    invAss.quantity = decimal.Round(decimal.Zero, 5);
+                    invAss.quantity = decimal.Round(comp.Qty_Needed, 5);
 
                     ItemInvAssemAddRq.itemInvAssAdd.itemInvAssLine.Add(invAss);
                 }
