@@ -88,7 +88,7 @@ namespace Utilities
                 FileInfo fInfo = new FileInfo(errorLogWriter.m_CSVFileName);
                 if (fInfo != null && fInfo.Length > 0)
                 {
-                    System.Diagnostics.Process.Start(errorLogWriter.m_CSVFileName);
+                    try { System.Diagnostics.Process.Start(errorLogWriter.m_CSVFileName); } catch (Exception) { } // no program to show it (Mono without a desktop)
                 }
             }
         }
