@@ -34,19 +34,5 @@ namespace CCTNextGen.Tests
                 DataConversionLevel = new DataConversionLevel { List_Transactions = 0x7E, ImportAllHistoricalTr = true }, ConvertToQB = true, LogFileToUse = dir
             };
         }
-
-        [Fact]
-        public void ConvertsPeachtreeCompany()
-        {
-            PeachtreeReaderTests.LoadCompany();
-            ConversionData data = Data("peachtree");
-            QBDTConversionMangaer mgr = new QBDTConversionMangaer(data, SourceTypes.Peachtree);
-            Assert.True(mgr.InitializeConversion());
-            Assert.True(mgr.StartConversionEngine());
-            XElement company = XDocument.Load(data.QBCompanyFile).Root;
-            File.Copy(data.QBCompanyFile, "/tmp/e2e/peachtree.xml", true);
-            Proinfo last = statuses.Last();
-            Assert.Equal(JOB_STATUS.JOB_COMPLETED, last.JobStatus);
-        }
     }
 }

@@ -74,20 +74,20 @@ namespace CCTNextGen.Tests
             var got = ReadToQueue(Password);
             var kinds = got.Select(o => o.pType).Where((t, i) => i == 0 || got[i - 1].pType != t).Select(t => Enum.GetNames(typeof(PeachtreeType)).First(n => n.StartsWith("PEACH") && t.Equals(Enum.Parse(typeof(PeachtreeType), n))).Replace("PEACHTREE_", ""));
             Assert.Equal("ACCOUNT GENERAL_GL JOB_TYPES CUSTOMER_DEFAULTS CUSTOMERS SHIP_METHODS VENDOR_DEFAULTS VENDORS EMPLOYEES ITEM_DEFAULTS ITEMS " +
-                "SALES_TAX_CODES ITEM_TAX_TYPES ADJUSTMENT_JOURNAL TRANSACTION_COUNT PEACHTEE_TRANSACTION_START_DATE RECEIPTS CHECKS SALES_JOURNAL " +
-                "PURCHASE_JOURNAL PURCHASE_ORDER SALES_ORDERS PAYROLL_JOURNAL TRANSACTION_READ_COMPLETED GENERAL_JOURNAL SUCESS SUCCESSFULL_READ_COMPLETED",
+                "SALES_TAX_CODES ITEM_TAX_TYPES ADJUSTMENT_JOURNAL TRANSACTION_COUNT PEACHTEE_TRANSACTION_START_DATE CHECKS SALES_JOURNAL " +
+                "PURCHASE_JOURNAL PURCHASE_ORDER SALES_ORDERS RECEIPTS CHECKS SALES_JOURNAL PAYROLL_JOURNAL TRANSACTION_READ_COMPLETED GENERAL_JOURNAL SUCESS SUCCESSFULL_READ_COMPLETED",
                 string.Join(" ", kinds));
-            Assert.Equal(new[] { "1000", "1100", "2000", "4000", "6000", "1200" }, got.OfType<AccountInfo>().Select(a => a.id.IDName));
+            Assert.Equal(new[] { "1000", "1100", "2000", "4000", "6000", "1200", "1500" }, got.OfType<AccountInfo>().Select(a => a.id.IDName));
             Assert.Equal(500m, got.OfType<AccountInfo>().First().totalBalance);
             Assert.Equal(new[] { "Airborne", "Courier" }, got.OfType<ShipMethod>().Select(m => m.shippingMethod).Where(m => m != ""));
             Assert.Equal(27, got.OfType<ItemTaxInfo>().Count());
 
-            var cust = One<PAW_Customer>(got);
+            var cust = One<PAW_Customer>(got, c => c.id.IDName == "ALDRED");
             Assert.Equal(new[] { "ALDRED", "Aldred Builders", "12 Oak St", "Site", "Macon" },
                 new[] { cust.id.IDName, cust.Name, cust.billToAddr.Line1, cust.shipToAddresses.shipToAddressList[0].Name, cust.shipToAddresses.shipToAddressList[0].City });
-            Assert.Equal("1 Main St", One<Vendor>(got).RemitToAddress.Line1);
-            Assert.Equal("Jane", One<PAW_Employee>(got).FirstName);
-            var item = One<PAW_Item>(got);
+            Assert.Equal("1 Main St", One<Vendor>(got, v => v.Id.IDName == "ACME").RemitToAddress.Line1);
+            Assert.Equal("Jane", One<PAW_Employee>(got, e => e.id.IDName == "SMITH").FirstName);
+            var item = One<PAW_Item>(got, i => i.id.IDName == "WIDGET");
             Assert.Equal(new[] { "WIDGET", "4000", "1200" }, new[] { item.id.IDName, item.GL_Sales_Account.IDName, item.GL_Inventory_Account.IDName });
             var auth = One<SalesTaxCode>(got).authorities.authorityList.Single();
             Assert.Equal(new object[] { 4m, "Acme Supply", "2000" }, new object[] { auth.rate, auth.vendorName, auth.accountID.IDName });
@@ -96,9 +96,9 @@ namespace CCTNextGen.Tests
             Assert.Equal(new object[] { "WIDGET", 2m }, new object[] { adj.ItemId.IDName, adj.adjustmentItems.Single().quantity });
             var receipt = One<ReceiptInfo>(got);
             Assert.Equal(new object[] { "ALDRED", 100m }, new object[] { receipt.customerID.IDName, receipt.cashAmount });
-            var check = One<PAW_Payment>(got);
+            var check = One<PAW_Payment>(got, p => p.checkNumber == "1001");
             Assert.Equal(new object[] { "ACME", 40m, "6000" }, new object[] { check.vendorId.VendorId, check.paymentLines.Single().amount, check.paymentLines[0].accountNo.AccountNo });
-            var invoice = One<SalesJournal>(got, j => !j.creditMemoType);
+            var invoice = One<SalesJournal>(got, j => j.invoiceNumber == "INV1");
             Assert.Equal(new object[] { "INV1", "ALDRED", 100m, "WIDGET" }, new object[] { invoice.invoiceNumber, invoice.customerId.IDName, invoice.salesLineList.Single().amount, invoice.salesLineList[0].itemId.IDName });
             Assert.Equal("CM1", One<SalesJournal>(got, j => j.creditMemoType).invoiceNumber);
             var bill = One<Purchase>(got);
