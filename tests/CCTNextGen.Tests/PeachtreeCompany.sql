@@ -1,4 +1,4 @@
--- A small Peachtree company for the reader tests (written into the stand-in by PeachtreeReaderTests), in one transaction
+-- A small Peachtree company for the reader and conversion tests (written into the stand-in by PeachtreeReaderTests), in one transaction
 -- so that a test run elsewhere reading the same stand-in sees either the old or the new rows.
 START TRANSACTION;
 DELETE FROM Chart; DELETE FROM General_GL; DELETE FROM Jobs; DELETE FROM Customers; DELETE FROM General_AR;
@@ -53,7 +53,6 @@ INSERT INTO JrnlHdr (PostOrder, JrnlKey_Journal, Module, TransactionDate, Refere
 INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, VendorRecordNumber, EmpRecordNumber, ItemRecordNumber,
   GLAcntNumber, PayrollFieldNumber, Quantity, UnitCost, StockingQuantity, StockingUnitCost, Amount, RowDescription, DistNumber) VALUES
   (1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, '', 0), (1, 1, 0, 0, 0, 0, 5, 0, 0, 0, 2, 25, 50, 'Shrinkage', 1),
-
   (3, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (3, 1, 0, 0, 0, 0, 5, 0, 0, 0, 0, 0, 40, 'Supplies', 1),
   (4, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (4, 1, 0, 0, 0, 1, 4, 0, 4, 25, 4, 25, -100, 'Widgets', 1),
   (5, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (5, 1, 0, 0, 0, 1, 4, 0, 1, 25, 1, 25, 25, 'Returned widget', 1),
@@ -64,6 +63,7 @@ INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, VendorRecordNum
   (10, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 10, 'Transfer in', 0), (10, 2, 0, 0, 0, 0, 4, 0, 0, 0, 0, 0, -10, 'Transfer out', 0),
   (11, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (12, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0),
   (12, 1, 0, 0, 0, 3, 4, 0, 1, 20, 1, 20, 20, 'Labor refund', 1);
+-- A receipt and a check paying an invoice and a bill: LinkToAnotherTrx is its PostOrder, InvNumForThisTrx its reference.
 INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, GLAcntNumber, Amount, RowDescription, LinkToAnotherTrx, InvNumForThisTrx) VALUES
   (2, 1, 1, 2, -100, 'Payment', 4, 'INV1'), (11, 1, 0, 3, 60, 'Bill B100', 6, 'B100');
 COMMIT;
