@@ -26,23 +26,11 @@ namespace CCTNextGen.Tests
         static void Convert()
         {
             PeachtreeReaderTests.LoadCompany();
-            string dir = Path.Combine(Path.GetTempPath(), "peachtree-conversion");
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-            Directory.CreateDirectory(dir);
-            string exe = Path.Combine(dir, "QBW32.EXE");
-            FenriVex.Installation.Declare(28, "pro", "FenriVex Pro 2018", exe);
-            Logger.LoggerInstance.SetWorkingDirectory(dir);
             // 004 writes the request/response log and the failed-transaction CSV under this folder, joined with "\\".
             string logs = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Intuit\\QuickBook ConversionTool\\Bellwether";
             foreach (string old in Directory.GetFiles(Path.GetDirectoryName(logs), Path.GetFileName(logs) + "\\*")) File.Delete(old);
-            var statuses = new List<Proinfo>();
-            JobStatusPublishingCalss.OnProEvent += (s, e) => { lock (statuses) statuses.Add(e.GetEventData()); };
-            var data = new ConversionData
-            {
-                peachtreeInfo = new PeachtreeInfo { DBName = "Peachtree", DBUserName = "peachtree", DBPassword = "peach" },
-                PTCompanyName = "Bellwether", QBCompanyFile = Path.Combine(dir, "Bellwether.QBW"), QBWExePath = exe, MajVersion = 28, Flavor = "pro",
-                DataConversionLevel = new DataConversionLevel { List_Transactions = 0x7E, ImportAllHistoricalTr = true }, ConvertToQB = true, QBDataLog = true, LogFileToUse = dir
-            };
+            ConversionData data = ConversionManagerTests.Data("peachtree", "peach");
+            List<Proinfo> statuses = ConversionManagerTests.statuses;
             var mgr = new QBDTConversionMangaer(data, SourceTypes.Peachtree);
             var job = Task.Run(() => mgr.InitializeConversion() && mgr.StartConversionEngine());
             Assert.True(job.Wait(TimeSpan.FromMinutes(3)) && job.Result, "the conversion did not finish");
@@ -66,7 +54,7 @@ namespace CCTNextGen.Tests
                 Assert.Equal("false", (string)held(k.Split(':')[0], k.Split(':')[1]).Element("IsActive"));
 
             Proinfo path = statuses[statuses.Count - 2], last = statuses.Last();
-            Assert.Equal(new object[] { JOB_STATUS.COMPANYFILE_PATAH, data.QBCompanyFile, exe, JOB_STATUS.JOB_COMPLETED }, new object[] { path.JobStatus, path.UserMsg, path.ErrorMsg, last.JobStatus });
+            Assert.Equal(new object[] { JOB_STATUS.COMPANYFILE_PATAH, data.QBCompanyFile, data.QBWExePath, JOB_STATUS.JOB_COMPLETED }, new object[] { path.JobStatus, path.UserMsg, path.ErrorMsg, last.JobStatus });
             Assert.Contains("<BillAddRq", File.ReadAllText(logs + "\\all.ini"));
             Assert.Contains("<BillPaymentCheckAddRs", File.ReadAllText(logs + "\\BillPaymentCheckAddRs.ini"));
             Assert.Contains("does not accept negative invoice", File.ReadAllText(logs + "\\Bellwether_Failed_Transactions_Log.csv"));
