@@ -96,7 +96,8 @@ namespace CCTNextGen.Tests
             Assert.Equal("B-1", (string)held("BillPaymentCheck:501").Element("AppliedToTxnRet").Element("RefNumber"));
             Assert.Equal("0.00", (string)held("Bill:B-1").Element("AmountDue"));
             Assert.Equal(new[] { "true", "false" }, new[] { "Account:Rent", "Account:Old Rent" }.Select(k => (string)held(k).Element("IsActive")));
-            Assert.Equal(JOB_STATUS.JOB_COMPLETED, ConversionManagerTests.statuses.Last().JobStatus);
+            Proinfo path = ConversionManagerTests.statuses[ConversionManagerTests.statuses.Count - 2], last = ConversionManagerTests.statuses.Last();
+            Assert.Equal(new object[] { JOB_STATUS.COMPANYFILE_PATAH, file, data.QBWExePath, JOB_STATUS.JOB_COMPLETED }, new object[] { path.JobStatus, path.UserMsg, path.ErrorMsg, last.JobStatus });
         }
     }
 }

@@ -597,6 +597,8 @@ namespace QBDTConversionToolLib
 
                             case QBOType.QuickBoooks_read_complete:
                                 ret = true;
+                                PublichNotification.PublishProgressBarMesg(100, QBDTConversionMangaer._conVerInfo.QBCompanyFile,
+                                    JOB_STATUS.JOB_WRITE_RESPONSE_FILE, QBDTConversionMangaer._conVerInfo.QBWExePath);
                                 PublichNotification.PublishProgressBarMesg(100, "Conversion completed...", JOB_STATUS.JOB_COMPLETED, "Conversion completed...");
                                 LoggerInstance.LogMessage("completed QBO xml file read  ", MsgType.Error);
                                 Notdone = false;
