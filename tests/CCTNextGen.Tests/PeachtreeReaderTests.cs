@@ -28,11 +28,8 @@ namespace CCTNextGen.Tests
 
         internal static void LoadCompany()
         {
-            var dir = AppDomain.CurrentDomain.BaseDirectory;
-            Utilities.Logger.LoggerInstance.SetWorkingDirectory(dir.TrimEnd('/', '\\'));
-            while (!File.Exists(Path.Combine(dir, "stubs", "peachtree", "odbc.ini")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "stubs", "peachtree", "odbc.ini"));
+            Utilities.Logger.LoggerInstance.SetWorkingDirectory(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            var dir = UseStandInDsn();
             using (var conn = new OdbcConnection("DSN=" + Dsn + ";UID=" + User + ";PWD=" + Password + ";"))
             {
                 conn.Open();
@@ -40,6 +37,16 @@ namespace CCTNextGen.Tests
                 foreach (var stmt in sql.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0))
                     new OdbcCommand(stmt, conn).ExecuteNonQuery();
             }
+        }
+
+        // Points unixODBC at the stand-in's DSN (stubs/peachtree/odbc.ini); returns the repository's root.
+        internal static string UseStandInDsn()
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "peachtree", "odbc.ini")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "stubs", "peachtree", "odbc.ini"));
+            return dir;
         }
 
         // 004's way: queue of 100, the reader on its own thread, Pop until the completion marker.

@@ -15,13 +15,9 @@ namespace CCTNextGen.Tests
     // The data access under the wizard's screens: FenriVex products, the Peachtree login, the QBO export.
     public class WizardDataAccessTests
     {
-        static readonly string Root = AppDomain.CurrentDomain.BaseDirectory;
-
-        // The repository's root; the log file is opened once (the data access logs)
+        // The log file is opened once (the data access logs)
         static WizardDataAccessTests()
         {
-            while (!Directory.Exists(Path.Combine(Root, "stubs")))
-                Root = Path.GetDirectoryName(Root.TrimEnd('/', '\\'));
             Logger.LoggerInstance.SetWorkingDirectory(Path.GetTempPath());
         }
 
@@ -52,7 +48,7 @@ namespace CCTNextGen.Tests
         // Logs into the stand-in DSN (stubs/peachtree) as the Peachtree screen does once the DSN is made.
         static DSNSetupClass Login(string password)
         {
-            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Root, "stubs", "peachtree", "odbc.ini"));
+            PeachtreeReaderTests.UseStandInDsn();
             using (OdbcConnection conn = new OdbcConnection("DSN=Peachtree;UID=peachtree;PWD=peach;"))
             {
                 conn.Open();
