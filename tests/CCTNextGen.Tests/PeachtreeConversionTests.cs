@@ -48,6 +48,8 @@ namespace CCTNextGen.Tests
             Assert.Single(company.Elements("InventoryAdjustmentRet"));
             XElement kit = held("ItemInventoryAssembly", "KIT");
             Assert.Equal(new[] { "45.00000", "WIDGET", "2.00000" }, new[] { (string)kit.Element("PurchaseCost"), (string)kit.Element("ItemInventoryAssemblyLine").Element("ItemInventoryRef").Element("FullName"), (string)kit.Element("ItemInventoryAssemblyLine").Element("Quantity") });
+            XElement billLine = held("Bill", "B100").Element("ItemLineRet");
+            Assert.Equal(new[] { "3.00000", "20.00000", "60.00" }, new[] { (string)billLine.Element("Quantity"), (string)billLine.Element("Cost"), (string)billLine.Element("Amount") });
             Assert.Equal("INV1", (string)held("ReceivePayment", "R100").Element("AppliedToTxnRet").Element("RefNumber"));
             Assert.Equal("B100", (string)held("BillPaymentCheck", "1003").Element("AppliedToTxnRet").Element("RefNumber"));
             foreach (string k in new[] { "Account:Old Truck", "Customer:Bygone Homes", "Vendor:Dormant Mills", "Employee:Lee Left" })

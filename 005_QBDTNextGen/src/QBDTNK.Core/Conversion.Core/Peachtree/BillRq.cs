@@ -178,7 +178,7 @@ namespace QBDTNextGen.Peachtree
                     ItemLineAdd itemAdd = new ItemLineAdd();
 
                     itemAdd.desc = pl.Description;
-                    itemAdd.quantity = Decimal.Round(pl.umStUnits,5);
+                    itemAdd.quantity = Decimal.Round(pl.quantity,5);
                     itemAdd.cost = pl.unitPrice;
                     itemAdd.amount = Decimal.Round(pl.amount, 2);
                     // if there is account then this value will not set since item already assigned to account

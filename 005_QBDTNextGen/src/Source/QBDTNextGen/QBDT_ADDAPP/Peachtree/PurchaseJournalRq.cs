@@ -65,7 +65,7 @@ namespace QBDTNextGen.Peachtree
                 {
                     ItemLineAdd itLine = new ItemLineAdd();
                     itLine.desc = line.Description;
-                    itLine.quantity = decimal.Round(line.umStUnits, 5);
+                    itLine.quantity = decimal.Round(line.quantity, 5);
                     if (itLine.quantity < 0)
                         itLine.quantity *= -1;
                     itLine.cost = line.unitPrice;
