@@ -185,13 +185,13 @@ namespace Utilities
 
             CloseLogFile();
 
-            if (File.Exists(newFilePath))
-                File.Delete(newFilePath);
+            if (File.Exists(newFilePath + ".log"))
+                File.Delete(newFilePath + ".log");
 
             if (!Directory.Exists(Path.GetDirectoryName(newFilePath)))
                 Directory.CreateDirectory(Path.GetDirectoryName(newFilePath));
 
-            File.Move(m_LogFilePath + ".log", newFilePath);
+            File.Move(m_LogFilePath + ".log", newFilePath + ".log");
 
             if (File.Exists(m_LogFilePath + ".log"))
             {
