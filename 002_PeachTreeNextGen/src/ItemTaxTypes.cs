@@ -48,7 +48,7 @@ namespace PeachTreeNextGen
             numOfEntries = 0;
             do
             {
-                numOfEntries = this.GetCount( DSNName,  UID,  password,  " SELECT COUNT(*) AS numOfEntries FROM General_AR WHERE ARAcctRecordNumber >'0'") * 28;
+                numOfEntries = this.GetCount( DSNName,  UID,  password,  " SELECT COUNT(*) AS numOfEntries FROM General_AR WHERE ARAcctRecordNumber >'0'") * 27;
                 loop++;
             } while (numOfEntries == 0 && loop < 20);
 
@@ -79,6 +79,7 @@ namespace PeachTreeNextGen
                 odbcDataReader = odbcCmd.ExecuteReader();
 
                 ItemTax itemtax = new ItemTax();
+                int itemNumber = 0;
                 while (odbcDataReader.Read())
                 {
                     if (PeachtreeDictonary.CancelReadOp) break;
@@ -91,7 +92,7 @@ namespace PeachTreeNextGen
                             info.itemTaxType = (string)GetValueFromTable(string.Format("SalesTypeName{0}", i));
                             data = (string)GetValueFromTable(string.Format("Taxable{0}", i));
                             info.isTaxable = (data == "0") ? false : true;
-                            info.nItemNumber = itemtax.itemTaxList.Count() + 1;
+                            info.nItemNumber = ++itemNumber;
                             if (info.itemTaxType == string.Empty)
                             {
                                 // Don't put in a empty Tax info note...  It's useless.
