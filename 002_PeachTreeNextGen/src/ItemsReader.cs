@@ -189,6 +189,10 @@ namespace PeachTreeNextGen
             {
                 Utilities.Logger.LoggerInstance.LogMessage(string.Format("###ErrorPeachtree, Exceptions occurs while reading Lineitem id table {0}", Exc.Message), Utilities.Logger.MsgType.Error);
             }
+            finally
+            {
+                or_readerRecords.Close();
+            }
         }
 
         private void CreateItems(ref OdbcConnection Odbc)
