@@ -154,6 +154,7 @@ namespace PeachTreeNextGen
 		private OdbcConnection OdbcConn;
 		Dictionary<int, string> m_defaultPayrollFiled;
 		private uint numOfEntries;
+		private bool m_extractFailed;
 
 		public PayrollJrnlDataExtractor()
 		{
@@ -170,9 +171,10 @@ namespace PeachTreeNextGen
                 OdbcConn = ConnectToODBC(DSNName, UID, password);
                 if (OdbcConn != null)
                 {
-                    retVal = true;
+                    m_extractFailed = false;
                     XMLPath = xmlPath;
                     PayrollExtractTask();
+                    retVal = !m_extractFailed;
                 }
             }
             else
@@ -332,7 +334,12 @@ namespace PeachTreeNextGen
                 }
                 arDataReader.Close();
             }
-			catch (System.Exception) { }
+			catch (System.Exception)
+			{
+				if (arDataReader != null)
+					arDataReader.Close();
+				throw;
+			}
             prInfo.numOfDistributions = (prInfo.distributionList == null) ? 0 : prInfo.distributionList.Count;
 
         }
@@ -377,7 +384,14 @@ namespace PeachTreeNextGen
 
                     //Update Data
                     postorder = (int)GetValueFromTable(arDataReader, "PostOrder");
-                    UpdateDataFromJrnlRow(postorder,prInfo);
+                    try
+                    {
+                        UpdateDataFromJrnlRow(postorder,prInfo);
+                    }
+                    catch (System.Exception)
+                    {
+                        continue;
+                    }
 
                     if (PeachtreeDataManager._writeToFile)
                     {
@@ -411,7 +425,7 @@ namespace PeachTreeNextGen
                     }
                 }
             }
-			catch (System.Exception) { }
+			catch (System.Exception) { m_extractFailed = true; }
 
         }
 
