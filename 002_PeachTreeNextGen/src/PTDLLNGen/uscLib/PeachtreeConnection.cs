@@ -30,6 +30,7 @@ namespace PeachTreeNextGen
         private string _xmlPath;
         private List<WaitHandle> waitHandle;
         List<IExtractData> objList;
+        private volatile bool _threadResult;
         public PeachtreeDataManager(string dsnname, string uid, string pasw, bool writeToFile, bool isQueable)
         {
             _dsnName = dsnname;
@@ -304,6 +305,7 @@ namespace PeachTreeNextGen
         {
             string message = string.Format(@"Reading data from Peachtree is in progress {0}/{1} ", count, XMLCount);
             System.Threading.Thread pTXMLThread = new System.Threading.Thread(PTXMLGeneraterThread);
+            _threadResult = false;
             pTXMLThread.Start(obj);
 
             int dot = 1;
@@ -334,6 +336,14 @@ namespace PeachTreeNextGen
 
             pTXMLThread.Join();
 
+            if (!_threadResult)
+            {
+                PublishProgressBarMesg(0.0f, string.Format("Failed extract {0} from Peachtree Data base", tableName),
+                    CommonInterfacelib.ProgressbarMesgEventLib.JOB_STATUS.JOB_ERROR,
+                    string.Format("{0} Extraction failed", tableName));
+                return;
+            }
+
             double steps = (count) / (double)XMLCount;
             PublishProgressBarMesg(steps, message,
                 CommonInterfacelib.ProgressbarMesgEventLib.JOB_STATUS.JOB_INPROCESS,
@@ -344,7 +354,14 @@ namespace PeachTreeNextGen
         void PTXMLGeneraterThread(object obj)
         {
             IExtractData extData = (IExtractData)obj;
-            extData.ExtractDataFromODBC(_dsnName, _uid, _pasw, _xmlPath);
+            try
+            {
+                _threadResult = extData.ExtractDataFromODBC(_dsnName, _uid, _pasw, _xmlPath);
+            }
+            catch (Exception)
+            {
+                _threadResult = false;
+            }
         }
 
         private void PublishProgressBarMesg(double strep, string umesg, 
