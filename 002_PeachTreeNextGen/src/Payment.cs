@@ -63,6 +63,7 @@ namespace PeachTreeNextGen
             this.Line1 = pPayment.Line1;
             this.Line2 = pPayment.Line2;
             this.memo = pPayment.memo;
+            this.type = pPayment.type;
             this.pType = pPayment.pType;
             this.state = pPayment.state;
             this.totalCount = pPayment.totalCount;
