@@ -111,8 +111,8 @@ namespace PeachTreeNextGen
                             continue;
                         addrCmd.Parameters.AddWithValue("@Name", vendor.Name);
 
-                        OdbcDataReader addrReader = addrCmd.ExecuteReader();
                         string line1, line2;
+                        using (OdbcDataReader addrReader = addrCmd.ExecuteReader())
                         while (addrReader.Read())
                         {
                             line1 = addrReader.GetString(addrReader.GetOrdinal("AddressLine1"));
