@@ -302,7 +302,7 @@ namespace PeachTreeNextGen
                 }
 
 
-            if (PeachtreeDataManager._writeToFile)
+            if (PeachtreeDataManager._writeToFile && cPayments.paymentlist == null)
             {
                 cPayments.paymentlist = temppaymentList;
             }
