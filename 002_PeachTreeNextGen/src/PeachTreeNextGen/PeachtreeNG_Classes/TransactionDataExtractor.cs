@@ -99,7 +99,7 @@ namespace PeachTreeNextGen
                 while (odbcDataReader.Read())
                 {
                     int jrnKeyJounral = 0;
-                    if (PeachtreeDictonary.CancelReadOp) { return; }
+                    if (PeachtreeDictonary.CancelReadOp) { odbcDataReader.Close(); OdbcConn.Close(); return; }
 
                     //get transactionDate
                     if (transactionStartDate == null)
@@ -179,7 +179,7 @@ namespace PeachTreeNextGen
                             }
            default:
                             {
-                                Logger.LoggerInstance.LogMessage(String.Format("Invalid JrnlKey_Journal : {0}", (int)GetValueFromTable("(JrnlKey_Journal")), Logger.MsgType.ERROR);
+                                Logger.LoggerInstance.LogMessage(String.Format("Invalid JrnlKey_Journal : {0}", jrnKeyJounral), Logger.MsgType.ERROR);
                                 break;
                             }
                     }
