@@ -11,7 +11,7 @@ namespace PeachTreeNextGen
         [XmlElement("Quantity")]
         public decimal quantity { get; set; }
 
-        [XmlElement("Item_ID ")]
+        [XmlElement("Item_ID")]
         public ID itemId { get; set; }
 
         [XmlElement("Description")]
