@@ -405,11 +405,11 @@ namespace PeachTreeNextGen
                             PAW_cust.Use_Prepaid_Terms = "FALSE";
 
                         PAW_cust.Due_Days = (int)GetValueFromTable(dataReader, "Terms_DueDays");
-                        PAW_cust.Discount_Days = GetValueFromTable(dataReader, "Terms_DueDays").ToString();
+                        PAW_cust.Discount_Days = GetValueFromTable(dataReader, "Terms_DiscDays").ToString();
                         PAW_cust.Discount_Percent = Decimal.Round((decimal)GetValueFromTable(dataReader, "Terms_DiscountPcnt"), 5);
                         PAW_cust.Credit_Limit = Decimal.Round((decimal)GetValueFromTable(dataReader, "Terms_CreditLimit"), 2).ToString();
 
-                        string UseDueMonthEndTerms = (string)GetValueFromTable(dataReader, "Terms_DueDays");
+                        string UseDueMonthEndTerms = (string)GetValueFromTable(dataReader, "TermsDueAtMonthEnd");
                         if (!string.IsNullOrEmpty(UseDueMonthEndTerms) && UseDueMonthEndTerms == "1")
                         {
                             PAW_cust.Use_Due_Month_End_Terms = "TRUE";
