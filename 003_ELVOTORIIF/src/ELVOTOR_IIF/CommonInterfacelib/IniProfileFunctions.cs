@@ -16,8 +16,16 @@ namespace CommonInterfacelib
 
 
         // Get Multi Lines (with LF)
-        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        public static extern ulong GetPrivateProfileSection(string lpAppName, out String lpReturnedString, ulong nSize, string lpFileName);
+        public static ulong GetPrivateProfileSection(string lpAppName, out String lpReturnedString, ulong nSize, string lpFileName)
+        {
+            char[] buffer = new char[nSize];
+            uint copied = GetPrivateProfileSectionNative(lpAppName, buffer, (uint)nSize, lpFileName);
+            lpReturnedString = new string(buffer, 0, (int)copied);
+            return copied;
+        }
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "GetPrivateProfileSection", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern uint GetPrivateProfileSectionNative(string lpAppName, char[] lpReturnedString, uint nSize, string lpFileName);
 
     }
 }
