@@ -224,7 +224,9 @@ namespace QBDTNextGen.Peachtree
                                         });
                             if (foundApp != null)
                             {
-                                recPayment.receivePayAdd.appliedToTxnAdd.Remove(foundApp);
+                                foundApp.paymentAmount = decimal.Round(foundApp.paymentAmount + pdist.amount, 2);
+                                if (foundApp.paymentAmount == 0.0m)
+                                    recPayment.receivePayAdd.appliedToTxnAdd.Remove(foundApp);
                                 recPayment.receivePayAdd.toralAmount += pdist.amount;
                                 InvoiceRq.UpdateRemainingAmount(pdist.LinkToAnotherTrx,(decimal)-1.0*pdist.amount);
                                 continue;
@@ -430,11 +432,14 @@ namespace QBDTNextGen.Peachtree
                             if (pdist.discountAmount > 0.0m)
                             {
                                 string depositAcc = pReceipt.cashAccount != null && pReceipt.cashAccount.IDName != null ? AccountsRq.GetQBAccountName( pReceipt.cashAccount.IDName) : recPayment.receivePayAdd.depToAccRef.fname;
-                                GeneralJournalRq gee=new GeneralJournalRq(qbXMLver);
-                                gee.GenrateGeneralJournalEntry(depositAcc, recPayment.receivePayAdd.custRef.fname, 
-                                    AccountsRq.GetQBAccountName(pReceipt.discountAcc.IDName), 
-                                    recPayment.receivePayAdd.txnDate,
-                                    recPayment.receivePayAdd.refNum, pdist.discountAmount);
+                                if (pReceipt.discountAcc != null && !QBDTUtility.isStrNullOrEmpty(pReceipt.discountAcc.IDName))
+                                {
+                                    GeneralJournalRq gee=new GeneralJournalRq(qbXMLver);
+                                    gee.GenrateGeneralJournalEntry(depositAcc, recPayment.receivePayAdd.custRef.fname, 
+                                        AccountsRq.GetQBAccountName(pReceipt.discountAcc.IDName), 
+                                        recPayment.receivePayAdd.txnDate,
+                                        recPayment.receivePayAdd.refNum, pdist.discountAmount);
+                                }
                                 if (recPayment.receivePayAdd.toralAmount > appliedTxnRq.paymentAmount)
                                 {
                                     recPayment.receivePayAdd.toralAmount -= pdist.discountAmount;
@@ -663,7 +668,7 @@ namespace QBDTNextGen.Peachtree
                             QBDTNextGen.schema.RecAppliedToTxnAdd app = new QBDTNextGen.schema.RecAppliedToTxnAdd();
                             app.disAccRef = null;
                             app.disAmount = null;
-                            app.paymentAmount = decimal.Round(QBResponseDictionary.checkInfo.amount);
+                            app.paymentAmount = decimal.Round(QBResponseDictionary.checkInfo.amount,2);
                             app.txnId = QBResponseDictionary.checkInfo.TxnId;
 
                             newPayment.receivePayAdd.appliedToTxnAdd.Add(app);
@@ -773,7 +778,7 @@ namespace QBDTNextGen.Peachtree
                 string txnid=CreditMemoRq.GetCreditMemoTxnId(dist.LinkToAnotherTrx, out creditMemoAccName);
                 //Have to handle as receipt
                 if (txnid == null)
-                    return;
+                    continue;
 
 
                 QBDTNextGen.schema.RecAppliedToTxnAdd appTxnAdd = new QBDTNextGen.schema.RecAppliedToTxnAdd();
