@@ -47,7 +47,7 @@ namespace QBDTNextGen.Peachtree
                 ser.invAdjAdd.txnDate = System.DateTime.Parse(pInvAdj.dateTime.ShortDateTime).ToString("yyyy-MM-dd");
             }
             ser.invAdjAdd.refNum = null;
-            foreach (AdjustmentItem ai in pInvAdj.adjustmentItems)
+            foreach (AdjustmentItem ai in pInvAdj.adjustmentItems ?? new List<AdjustmentItem>())
             {
                 if (ser.invAdjAdd.invAdjLineAdd == null)
                 {
