@@ -280,7 +280,7 @@ namespace QBDTNextGen.Peachtree
                 {
                     apAccountId = accountDetails.id.IDName;
                 }
-                else if (arAccountId == null)
+                else if (arAccountId == null && acin.type == "AccountsReceivable")
                 {
                     arAccountId = accountDetails.id.IDName;
                 }
@@ -757,8 +757,11 @@ namespace QBDTNextGen.Peachtree
                     Dictionary<uint, QBResponse>.Enumerator iterAccDict = accountDictionary.GetEnumerator();
                     while (iterAccDict.MoveNext())
                     {
-                        ptDictAccountNames.Add(iterAccDict.Current.Value.FullName.ToUpper(), 0);
-                        ptDictAccountNumber.Add(iterAccDict.Current.Value.AccountNumber.ToUpper(), 0);
+                        ptDictAccountNames[iterAccDict.Current.Value.FullName.ToUpper()] = 0;
+                        if (!string.IsNullOrEmpty(iterAccDict.Current.Value.AccountNumber))
+                        {
+                            ptDictAccountNumber[iterAccDict.Current.Value.AccountNumber.ToUpper()] = 0;
+                        }
                         AccountInfo ac = new AccountInfo();
                         ac.accno = iterAccDict.Current.Value.AccountNumber;
                         ac.isActive = true;
@@ -769,7 +772,10 @@ namespace QBDTNextGen.Peachtree
             }
             catch (Exception) { }
             ptDictAccountNames.Add("Undeposited Funds", 0);
-            ptDictAccountNumber.Add("12000", 0);
+            if (!ptDictAccountNumber.ContainsKey("12000"))
+            {
+                ptDictAccountNumber.Add("12000", 0);
+            }
         }
 
         /// <summary>
@@ -827,9 +833,13 @@ namespace QBDTNextGen.Peachtree
         {
             DateTime fromDate = DateTime.Now;
             DateTime endDate = DateTime.Now;
-            fromDate = DateTime.Parse(generalGl.generalGlList[0].PeriodsFrmDate[1]);
-            endDate = DateTime.Parse(generalGl.generalGlList[0].PeriodsToDate[12]);
-            MoveOBEToRE(fromDate.AddYears(-1), endDate.AddYears(-1));
+            try
+            {
+                fromDate = DateTime.Parse(generalGl.generalGlList[0].PeriodsFrmDate[1]);
+                endDate = DateTime.Parse(generalGl.generalGlList[0].PeriodsToDate[12]);
+                MoveOBEToRE(fromDate.AddYears(-1), endDate.AddYears(-1));
+            }
+            catch (Exception) { }
         }
 
         private void MoveOBEToRE()
