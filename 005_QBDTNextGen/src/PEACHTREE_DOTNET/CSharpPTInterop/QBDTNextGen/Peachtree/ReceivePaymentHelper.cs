@@ -110,11 +110,11 @@ namespace QBDTNextGen.Peachtree
                     while (fs.Position < fs.Length)
                     {
                         PaymentInfo pinfo = ReadPaymentInfo(reader);
-                        if (pinfo != null)
+                        if (pinfo != null && pinfo.appList != null)
                         {
                             foreach (PaymentInfo.AppliedToTxnRetPayment ap in pinfo.appList)
                             {
-                                if (ap.postOrder == postOrder)
+                                if (ap != null && ap.postOrder == postOrder)
                                     pInfo = pinfo;
                             }
                         }
