@@ -51,7 +51,7 @@ namespace QBDTNextGen.Peachtree
         public void CreateItemSalesTaxAddRq(Authority pSalesAutority)
         {
             if (pSalesAutority.id != null && !QBDTUtility.isStrNullOrEmpty(pSalesAutority.id.IDName)
-                && !salesTaxAgency.ContainsKey(pSalesAutority.id.IDName))
+                && !salesTaxAgency.ContainsKey(pSalesAutority.id.IDName.ToUpper()))
             {
                 ItemSalesTaxAddRq secItemSalesTaxRq = new ItemSalesTaxAddRq();
                 secItemSalesTaxRq.reqId = reqID++;
@@ -108,9 +108,9 @@ namespace QBDTNextGen.Peachtree
         public static string GetSalesTaxAgencyName(string agencyId)
         {
             string retVal = null;
-            if (!QBDTUtility.isStrNullOrEmpty(agencyId) && salesTaxAgency.ContainsKey(agencyId))
+            if (!QBDTUtility.isStrNullOrEmpty(agencyId) && salesTaxAgency.ContainsKey(agencyId.ToUpper()))
             {
-                retVal = salesTaxAgency[agencyId].qbSalesTaxName;
+                retVal = salesTaxAgency[agencyId.ToUpper()].qbSalesTaxName;
             }
             return retVal;
         }
