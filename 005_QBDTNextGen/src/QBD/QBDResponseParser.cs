@@ -168,7 +168,7 @@ namespace QBDTNextGen
                     if (!string.Equals(node.Attributes.GetNamedItem("statusMessage").Value, "Status OK", StringComparison.OrdinalIgnoreCase))
                     {
                         //+ 3170 Transaction is out of balance //3170
-                        if (node.Attributes.GetNamedItem("statusMessage").Value.IndexOf("Transaction not in balance") > 0)
+                        if (node.Attributes.GetNamedItem("statusMessage").Value.IndexOf("Transaction not in balance") >= 0)
                         {
                             string requestId = node.Attributes.GetNamedItem("requestID").Value;
                             int iRequestId = 0;
