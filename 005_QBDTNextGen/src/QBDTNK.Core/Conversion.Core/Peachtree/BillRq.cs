@@ -148,7 +148,7 @@ namespace QBDTNextGen.Peachtree
             {   // convert credits to bill -ve amount into journal entry
                 // only for bill transactions and not for bill void trxvoidby=0
                 // -ve amount lines only convert as journal entry
-                if ((pl.ptAmout < 0.0m) && (pPur.trxVoidedBy == 0) && (pPur.apAccountNo != null && pPur.apAccountNo.AccountNo != null) && (pPur.vendorId != null && pPur.vendorId.VendorId != null))
+                if ((pl.ptAmout < 0.0m) && (pPur.trxVoidedBy == 0) && (pPur.apAccountNo != null && pPur.apAccountNo.AccountNo != null) && (pPur.vendorId != null && pPur.vendorId.VendorId != null) && (pl.glAccount != null))
                 {
                     dueDate = pPur.dueDate != null && pPur.dueDate.ShortDateTime != null ? DateTime.Parse(pPur.dueDate.ShortDateTime).ToString("yyyy-MM-dd") : DateTime.Now.ToString("yyyy-MM-dd");
                     gL = new GeneralJournalRq(qbXMLver);
@@ -223,8 +223,10 @@ namespace QBDTNextGen.Peachtree
                 CreateBillAddRq(pPur);
                 PeachtreeConversion.SendStatus("Bill", reqID, pPur.totalCount);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                string errormsg = string.Format("###Error, failed to convert bill {0} : {1}", pPur != null ? pPur.invNumber : "", ex.Message);
+                Utilities.Logger.LoggerInstance.LogMessage(errormsg, Utilities.Logger.MsgType.ErrorMessage);
             }
 
         }
