@@ -201,7 +201,7 @@ namespace QBDTNextGen.Peachtree
                 {
                     QBResponseDictionary.checkInfo = null;
                     ProcessCheck();
-                    if (QBResponseDictionary.checkInfo != null && QBResponseDictionary.checkInfo.TxnId != null && !QBDTUtility.isStrNullOrEmpty(pPayment.vendorId.VendorId))
+                    if (QBResponseDictionary.checkInfo != null && QBResponseDictionary.checkInfo.TxnId != null && pPayment.vendorId != null && !QBDTUtility.isStrNullOrEmpty(pPayment.vendorId.VendorId))
                     {
                         SalesJournalRq.AddInvoicePaymentInfo(pPayment.vendorId.VendorId, pPayment.checkNumber, QBResponseDictionary.checkInfo.TxnId, QBResponseDictionary.checkInfo.account,
                             QBResponseDictionary.checkInfo.amount, 0L, null);
