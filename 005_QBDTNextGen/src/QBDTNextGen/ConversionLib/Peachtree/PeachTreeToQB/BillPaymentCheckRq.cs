@@ -142,7 +142,7 @@ namespace QBDTNextGen.Peachtree
 
                     if (QBTxnID == null)
                     {
-                        if(!pendingBpay)
+                        if(!pendingBpay && !pendingBillsPayment.Contains(pPayment))
                             pendingBillsPayment.Add(pPayment);
 
                         continue;
@@ -711,6 +711,7 @@ namespace QBDTNextGen.Peachtree
                     else if (xmlResponse.IndexOf("may only be provided once in this request") > 0)
                     {
                         sdkRqCreator.NewRquest();
+                        List<BillPaymentCheckAddRq> splitRqList = new List<BillPaymentCheckAddRq>();
                         foreach (BillPaymentCheckAddRq billPayCheckRq in billPaymentAddRqList)
                         {
                             if (billPayCheckRq.billPayAdd.appToTxnAdd != null)
@@ -740,9 +741,11 @@ namespace QBDTNextGen.Peachtree
                                     bpaRq.billPayAdd.appToTxnAdd.Add(appToTxnAdd);
 
                                     sdkRqCreator.AddDataToRequestQueue<BillPaymentCheckAddRq>(bpaRq);
+                                    splitRqList.Add(bpaRq);
                                 }
                             }
                         }
+                        billPaymentAddRqList.AddRange(splitRqList);
                         xmlResponse = PeachtreeConversion.qbReqProcessor.SendRequestToQB("BillPaymentCheckAddRs", sdkRqCreator.GetRquestAsString());
                         if (QBDTUtility.isStrNullOrEmpty(xmlResponse))
                         {
