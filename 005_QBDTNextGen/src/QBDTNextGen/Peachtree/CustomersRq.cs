@@ -326,14 +326,17 @@ namespace QBDTNextGen.Peachtree
                 }
             }
             catch (Exception e)
-            { }
+            { bsuccess = false; }
             try
             {
                 CreateCustomerAddRq(pCustomer);
                 dataext = null;
             }
             catch (Exception e)
-            { }
+            {
+                bsuccess = false;
+                Utilities.Logger.LoggerInstance.LogMessage(string.Format("###Error, failed to convert customer {0} : {1}", pCustomer.id != null ? pCustomer.id.IDName : "", e.Message), Utilities.Logger.MsgType.ErrorMessage);
+            }
 
             PeachtreeConversion.SendStatus("Customer", (uint)reqID, pCustomer.totalCount);
             PeachtreeConversion.UpdateProgressBar(pCustomer.totalCount, (uint)reqID);
