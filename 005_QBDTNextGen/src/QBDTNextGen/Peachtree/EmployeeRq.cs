@@ -186,7 +186,7 @@ namespace QBDTNextGen.Peachtree
             if (pEmp.birthDate != null && !QBDTUtility.isStrNullOrEmpty(pEmp.birthDate.ShortDateTime))
                 emprq.empAdd.birthDate = DateTime.Parse(pEmp.birthDate.ShortDateTime).ToString("yyyy-MM-dd");
  
-            emprq.empAdd.accnu = pEmp.id.IDName;
+            emprq.empAdd.accnu = pEmp.id != null ? pEmp.id.IDName : null;
             //add the employee to the peachtree id dictionary
             //issue 521120 : most of the employees in pt is with the id field we should add the id to the dictionary
             if (pEmp.id != null && !ptDictEmp.ContainsKey(pEmp.id.IDName))
@@ -196,7 +196,7 @@ namespace QBDTNextGen.Peachtree
 
             if (pEmp.isInactive)
             {
-                qbemp.Id = pEmp.id.IDName;
+                qbemp.Id = pEmp.id != null ? pEmp.id.IDName : null;
                 qbemp.pname = pEmp.Name;
 
                 qbemp.isActive = !pEmp.isInactive;
