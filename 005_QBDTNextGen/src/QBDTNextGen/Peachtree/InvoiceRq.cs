@@ -469,7 +469,7 @@ namespace QBDTNextGen.Peachtree
                 pSalesJ.invoiceNumber,
                 pSalesJ.customerId != null ? pSalesJ.customerId.IDName : "",
                 pSalesJ.customerName,
-                pSalesJ.date.ShortDateTime,
+                pSalesJ.date != null ? pSalesJ.date.ShortDateTime : "",
                 pSalesJ.ptCashAmount
                 );
             Utilities.UserErrorLogCSVFileWriter.UserErrorLogWriter.LogTransactionInfo(transInfo, msg);

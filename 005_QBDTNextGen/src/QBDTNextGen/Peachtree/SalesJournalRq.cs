@@ -257,7 +257,7 @@ namespace QBDTNextGen.Peachtree
         private  void userLog(SalesJournal pSalesJ, string msg)
         {
             string jinfo = string.Format("PeachTree Invoice : \n Reference\\Invoice number:{0}\n Customer ID: {1}  \n Customer Name: {2}\n  Date: {3} \n Amount :{4}",
-                    pSalesJ.invoiceNumber, pSalesJ.customerId != null ? pSalesJ.customerId.IDName : "", pSalesJ.customerName, pSalesJ.date.ShortDateTime, pSalesJ.ptCashAmount);
+                    pSalesJ.invoiceNumber, pSalesJ.customerId != null ? pSalesJ.customerId.IDName : "", pSalesJ.customerName, pSalesJ.date != null ? pSalesJ.date.ShortDateTime : "", pSalesJ.ptCashAmount);
 
             UserErrorLogCSVFileWriter.UserErrorLogWriter.LogTransactionInfo(jinfo, msg);        
         }
