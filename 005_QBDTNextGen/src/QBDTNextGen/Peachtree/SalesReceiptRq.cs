@@ -210,6 +210,9 @@ namespace QBDTNextGen.Peachtree
 
                     foreach (QbSalesLine pSRList in pSalesReceiptAddRq.salReceiptAdd.salReceiptLineAdd)
                     {
+                        if (pSRList.amount == null)
+                            continue;
+
                         if (pSRList.amount.amount < 0.0M)
                         {
                             pSRList.amount.amount = pSRList.amount.amount * -1.0M;
