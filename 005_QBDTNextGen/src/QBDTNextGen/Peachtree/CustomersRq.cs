@@ -268,7 +268,7 @@ namespace QBDTNextGen.Peachtree
 
             if (!QBDTUtility.isStrNullOrEmpty(custAdd.custAdd.email))
             {
-                string validChar = "[^a-zA-Z0-9@_.  ]";
+                string validChar = @"[^a-zA-Z0-9@_.+\-  ]";
                 custAdd.custAdd.email = System.Text.RegularExpressions.Regex.Replace(custAdd.custAdd.email, validChar, "");
             }
 

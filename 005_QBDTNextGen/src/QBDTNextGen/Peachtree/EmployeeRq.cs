@@ -155,7 +155,7 @@ namespace QBDTNextGen.Peachtree
             emprq.empAdd.email = QBDTUtility.GetProperString(pEmp.email,1023);
             if (!QBDTUtility.isStrNullOrEmpty(emprq.empAdd.email))
             {
-                string regStringEmail = "[^a-zA-Z0-9@_. ]";
+                string regStringEmail = @"[^a-zA-Z0-9@_.+\- ]";
                 emprq.empAdd.email = Regex.Replace(emprq.empAdd.email, regStringEmail, "");
             }
 

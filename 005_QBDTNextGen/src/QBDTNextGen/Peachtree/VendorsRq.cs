@@ -177,7 +177,7 @@ namespace QBDTNextGen.Peachtree
             venadd.venAdd.email = QBDTUtility.GetProperString(pVen.emailAddress, 1023);
             if (!QBDTUtility.isStrNullOrEmpty(venadd.venAdd.email))
             {
-                string patternEmail = @"[^a-zA-Z0-9@_. ]";
+                string patternEmail = @"[^a-zA-Z0-9@_.+\- ]";
                 venadd.venAdd.email = System.Text.RegularExpressions.Regex.Replace(venadd.venAdd.email, patternEmail, "");
             }
 
