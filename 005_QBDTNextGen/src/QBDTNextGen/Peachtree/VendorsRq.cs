@@ -204,7 +204,7 @@ namespace QBDTNextGen.Peachtree
             // VenAdd.TaxIdent ATODataType, max length is 15
             if (!QBDTUtility.isStrNullOrEmpty(pVen.taxId_Num))
             {
-                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^\d{3}-\d{2}-\d{4}$");
+                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^(\d{3}-\d{2}-\d{4}|\d{2}-\d{7}|\d{9})$");
                 if (reg.IsMatch(pVen.taxId_Num))
                 {
                     venadd.venAdd.venTaxIdent = (pVen.taxId_Num.Length > 15) ? pVen.taxId_Num.Substring(0, 15) : pVen.taxId_Num;

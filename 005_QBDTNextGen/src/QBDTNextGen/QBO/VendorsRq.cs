@@ -91,7 +91,7 @@ namespace QBDTNextGen.QBODst
                 // VenAdd.TaxIdent ATODataType, max length is 15
                 if (!QBDTUtility.isStrNullOrEmpty(ven.TaxCodeId))
                 {
-                    System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^\d{3}-\d{2}-\d{4}$");
+                    System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"^(\d{3}-\d{2}-\d{4}|\d{2}-\d{7}|\d{9})$");
                     if (reg.IsMatch(ven.TaxCodeId))
                     {
                         venadd.venAdd.venTaxIdent = (ven.TaxCodeId.Length > 15) ? ven.TaxCodeId.Substring(0, 15) : ven.TaxCodeId;
