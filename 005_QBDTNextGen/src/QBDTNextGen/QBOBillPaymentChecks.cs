@@ -51,15 +51,17 @@ namespace QBDTNextGen.QBODst
                     continue;
                 decimal  detailsAppliedAmnt= new decimal(0.0);
                
-                if (billTxnId == null)
                 {
                     foreach (ARAPCreditPmntChargeLinks pchargeLinks in pmntChargeList)
                     {
                         
                         if (pchargeLinks.CreditSequence == tdetails.Sequence)
                         {
-                            billTxnId = QBOBillRq.GetBillTxnId(pchargeLinks.ChargeTxId, (bpay.billPayAdd.payeeEntityRef.fname));
-                            detailsAppliedAmnt = pchargeLinks.Amount;
+                            string lineBillTxnId = QBOBillRq.GetBillTxnId(pchargeLinks.ChargeTxId, (bpay.billPayAdd.payeeEntityRef.fname));
+                            if (billTxnId == null)
+                                billTxnId = lineBillTxnId;
+                            if (lineBillTxnId == billTxnId)
+                                detailsAppliedAmnt = pchargeLinks.Amount;
                             break;
                         }
                     }
@@ -82,6 +84,7 @@ namespace QBDTNextGen.QBODst
                 QbAppliedToTxnAdd ap = new QbAppliedToTxnAdd();
                 ap.txnId = billTxnId;
                 ap.paymentAmount = Decimal.Round(totalDueAmount, 2); ;
+                ap.discountAmount = Decimal.Round(txheader.DiscountAmount, 2);
 
                 if (ap.paymentAmount < 0)
                 {
