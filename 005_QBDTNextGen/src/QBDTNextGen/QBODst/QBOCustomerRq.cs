@@ -142,7 +142,7 @@ namespace QBDTNextGen.QBODst
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
