@@ -53,6 +53,7 @@ namespace QBDTNextGen.QBODst
                 }
                 else
                 {
+                    qbemp.qbname = emprq.empAdd.fname;
                     if (!QBDTUtility.isStrNullOrEmpty(emprq.empAdd.mname))
                         qbemp.qbname = qbemp.qbname + " " + emprq.empAdd.mname;
 
