@@ -187,8 +187,9 @@ namespace QBDTNextGen.QBODst
 
                             qbInvetoryLines.Add(qbInvItem);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            Utilities.Logger.LoggerInstance.LogMessage(String.Format("error in creating Invoice line for TxID {0} sequence {1}: {2}", TxID, details.Sequence, ex.Message), Utilities.Logger.MsgType.Error);
                         }
                     }
                 }
