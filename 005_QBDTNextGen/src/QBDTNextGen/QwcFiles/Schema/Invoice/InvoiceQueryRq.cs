@@ -21,7 +21,7 @@ namespace QBDTNextGen.schema
 
     public class MaxReturned
     {
-        [XmlIgnore]
+        [XmlText]
         public int maxRet { get; set; }
     }
 }
