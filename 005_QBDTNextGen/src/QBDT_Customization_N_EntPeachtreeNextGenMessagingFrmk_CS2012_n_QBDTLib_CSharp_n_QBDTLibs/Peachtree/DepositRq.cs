@@ -133,7 +133,7 @@ namespace QBDTNextGen.Peachtree
                         }
                     }
 
-                    if ((depLineAdd.accRef != null) && (depLineAdd.accRef.fname == depAddReq.depAdd.depAccRef.fname)
+                    if ((depLineAdd.accRef != null) && (depAddReq.depAdd.depAccRef != null) && (depLineAdd.accRef.fname == depAddReq.depAdd.depAccRef.fname)
                         || ((depLineAdd.accRef != null) && (QBDTUtility.isStrNullOrEmpty(depLineAdd.accRef.fname))))
                     {
                         depLineAdd.accRef.fname = QBDTUtility.defaultIncome();
