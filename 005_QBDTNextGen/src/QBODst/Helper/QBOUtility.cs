@@ -185,7 +185,9 @@ namespace QBDTNextGen.QBODst
 
                 inputstr = words[0] + suffixstr;
 
-                if ((words[words.Length - 1].Length + inputstr.Length) > maxlength)
+                if ((inputstr.Length + suffixstr.Length) > maxlength)
+                    inputstr = words[0].Substring(0, Math.Max(0, maxlength - suffixstr.Length)) + suffixstr;
+                else if ((words[words.Length - 1].Length + inputstr.Length) > maxlength)
                     inputstr += words[words.Length - 1].Substring(0, maxlength - (inputstr.Length + suffixstr.Length)) + suffixstr;
                 else
                     inputstr += words[words.Length - 1];
