@@ -19,9 +19,9 @@ namespace QBDTNextGen.Peachtree
 	public static String GetSalexTaxname(string id)
 	{
 		String salesTaxname = null;
-	        if(!QBDTUtility.isStrNullOrEmpty(id) && salesTaxItemNameList.ContainsKey(id))
+	        if(!QBDTUtility.isStrNullOrEmpty(id) && salesTaxItemNameList.ContainsKey(id.ToUpper()))
 	        {
-		        salesTaxname =  salesTaxItemNameList[id].qbSalesTaxName;
+		        salesTaxname =  salesTaxItemNameList[id.ToUpper()].qbSalesTaxName;
 	        }
 		return salesTaxname;
 	}
