@@ -120,15 +120,16 @@ namespace QBDTNextGen.QBODst
                         {
                             billTxnId = QBOBillRq.GetBillTxnId(pchargeLinks.ChargeTxId, bpay.billPayAdd.payeeEntityRef.fname);
                             detailsAppliedAmnt = pchargeLinks.Amount;
+                            chrgCreditTxnId = null;
                             break;
                         }
-                        else if (pchargeLinks.CreditTxID != tdetails.TxID)
+                        else if (billTxnId == null && pchargeLinks.CreditTxID != tdetails.TxID)
                         {
                             // credit details
                             billTxnId = QBOBillRq.GetBillTxnId(pchargeLinks.ChargeTxId, bpay.billPayAdd.payeeEntityRef.fname);
                             chrgCreditTxnId = QBOCreditMemoRq.GetCreditMemoTxnId(pchargeLinks.CreditTxID, bpay.billPayAdd.payeeEntityRef.fname);
                             detailsAppliedAmnt = pchargeLinks.Amount;
-                            break;
+                            continue;
                         }
                     }
                     if (billTxnId == null)

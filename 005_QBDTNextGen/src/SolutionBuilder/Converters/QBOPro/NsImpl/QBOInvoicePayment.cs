@@ -78,14 +78,15 @@ namespace QBDTNextGen.QBODst
                                 {
                                     invoiceTxnId = QBOInvoiceRq.GetInvoiceTxnId(creInv.ChargeTxId, rpaymentrq.receivePayAdd.custRef.fname);
                                     chargeAmt = creInv.Amount;
+                                    creditMemoTxnId = null;
                                     break;
                                 }
-                                else if((creInv.CreditTxID!=txdetail.TxID))
+                                else if((invoiceTxnId == null) && (creInv.CreditTxID!=txdetail.TxID))
                                 {
                                     invoiceTxnId = QBOInvoiceRq.GetInvoiceTxnId(creInv.ChargeTxId, rpaymentrq.receivePayAdd.custRef.fname);
                                     creditMemoTxnId=QBOCreditMemoRq.GetCreditMemoTxnId(creInv.CreditTxID, rpaymentrq.receivePayAdd.custRef.fname);
                                     chargeAmt = creInv.Amount;
-                                    break;
+                                    continue;
                                 }
                             }
                             if (QBDTUtility.isStrNullOrEmpty(invoiceTxnId))
