@@ -123,13 +123,14 @@ namespace QBDTNextGen.Peachtree
                             jcreditAmount += jDebitLine.amount;
                             if (className.pfExpenseAccntID != null && !QBDTUtility.isStrNullOrEmpty(className.pfExpenseAccntID.IDName))
                             {
-                                jDebitLine.accRef.fname = AccountsRq.GetQBAccountName(className.pfExpenseAccntID.IDName);
+                                JournalDebitLine expenseLine = GetJournalDebitList(className, creditLine.entityRef.fname);
+                                expenseLine.accRef.fname = AccountsRq.GetQBAccountName(className.pfExpenseAccntID.IDName);
                                 if (Rq.jEntryAdd.jDebitLine == null)
                                 {
                                     Rq.jEntryAdd.jDebitLine = new List<JournalDebitLine>();
                                 }
-                                Rq.jEntryAdd.jDebitLine.Add(jDebitLine);
-                                jdebitAmount += jDebitLine.amount;
+                                Rq.jEntryAdd.jDebitLine.Add(expenseLine);
+                                jdebitAmount += expenseLine.amount;
                             }
                         }
                     }
