@@ -73,7 +73,7 @@ namespace QBDTNextGen
                     info = instanceFinder.GetInstallation(qbdtInfo.Flavor, FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajVersion, VERSIONMATCHTYPE.EXACT_VERSION, VERSIONTYPE.MATCH_MAJOR_VERSION);
                     if (info == null || string.Compare(info.exePath, qbdtInfo.QBW2ExePath) != 0)
                     {
-                        continue;
+                        return;
                     }
                     info.RegisterAsServer();
                     break;

@@ -71,11 +71,10 @@ namespace CCTNextGen.DataAccess.QBDT
             {
                 QBInstanceFinder.InstalledInstanceFinder finder;
                 QBInstanceFinder.IInstalledInstanceInfo instanceInfo;
-                do
-                {
-                    finder = new QBInstanceFinder.InstalledInstanceFinder();
-                    instanceInfo = finder.GetInstallation(qbdtInfo.Flavor, QBInstanceFinder.FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajorVersion, QBInstanceFinder.VERSIONMATCHTYPE.EXACT_VERSION, QBInstanceFinder.VERSIONTYPE.MATCH_MAJOR_VERSION);
-                } while (instanceInfo == null || string.Compare(instanceInfo.exePath, qbdtInfo.QBWExePath) != 0);
+                finder = new QBInstanceFinder.InstalledInstanceFinder();
+                instanceInfo = finder.GetInstallation(qbdtInfo.Flavor, QBInstanceFinder.FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajorVersion, QBInstanceFinder.VERSIONMATCHTYPE.EXACT_VERSION, QBInstanceFinder.VERSIONTYPE.MATCH_MAJOR_VERSION);
+                if (instanceInfo == null || string.Compare(instanceInfo.exePath, qbdtInfo.QBWExePath) != 0)
+                    return;
                 instanceInfo.RegisterAsServer();
             }
             catch (Exception)
