@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using System.Globalization;
 using QBDTNextGen.QBDTRequestCreator;
 
 namespace QBDTNextGen
@@ -240,7 +241,7 @@ namespace QBDTNextGen
                                     decimal unusedPayment = 0.0m;
                                     try
                                     {
-                                        if (decimal.TryParse(xmlRespNode.SelectSingleNode("UnusedPayment").InnerText, out unusedPayment))
+                                        if (decimal.TryParse(xmlRespNode.SelectSingleNode("UnusedPayment").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out unusedPayment))
                                         {
                                             txnId.UnusedPayment = unusedPayment;
                                         }
@@ -248,7 +249,7 @@ namespace QBDTNextGen
                                     catch (System.Exception) { }
                                 }
                                 decimal totalPaid = 0.0m;
-                                decimal.TryParse(strTotalPaidAmt, out totalPaid);
+                                decimal.TryParse(strTotalPaidAmt, NumberStyles.Number, CultureInfo.InvariantCulture, out totalPaid);
                                 txnId.totalPaidAmount = totalPaid;
 
 
@@ -301,12 +302,12 @@ namespace QBDTNextGen
                                         { 
                                             //Account Based Receive Payment Response Object Don't have Reference Number
                                         }
-                                        decimal.TryParse(node1.SelectSingleNode("Amount").InnerText, out obj.amount);
+                                        decimal.TryParse(node1.SelectSingleNode("Amount").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out obj.amount);
 
                                         //take balance remaining at applied transaction level
                                         string strBalRem = node1.SelectSingleNode("BalanceRemaining").InnerText;
 
-                                        decimal.TryParse(strBalRem, out obj.BalRem);
+                                        decimal.TryParse(strBalRem, NumberStyles.Number, CultureInfo.InvariantCulture, out obj.BalRem);
 
                                         txnId.m_AppliedToTxnRet.Add(obj);
                                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using QBDTNextGen.schema;
 using Utilities;
 using QBO;
@@ -37,7 +38,7 @@ namespace QBDTNextGen.QBODst
                     ItemLineAdd itemline = new ItemLineAdd();
                     itemline.desc = tdetials.MemoText;
                     itemline.quantity = Decimal.Round(tdetials.Quantity, 5);
-                    itemline.cost = Convert.ToDecimal(tdetials.Rate);
+                    itemline.cost = Convert.ToDecimal(tdetials.Rate, CultureInfo.InvariantCulture);
                     itemline.amount = Decimal.Round(tdetials.Amount, 2);
                     if (itemline.amount < 0) // withit it it takes negative value
                         itemline.amount *= -1;

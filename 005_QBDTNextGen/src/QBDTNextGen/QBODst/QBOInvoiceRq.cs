@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 using schemaTxHeaders = QBO.schema.TxHeaders;
 using schemaTxDetails = QBO.schema.TxDetails;
@@ -138,7 +139,7 @@ namespace QBDTNextGen.QBODst
                                 details.Rate = details.Rate.Replace("%", "");
                                 decimal _rate = 0.0M;
 
-                                if (Decimal.TryParse(details.Rate, out _rate))
+                                if (Decimal.TryParse(details.Rate, NumberStyles.Number, CultureInfo.InvariantCulture, out _rate))
                                     qbInvItem.rate.rate = _rate;
 
                                 qbInvItem.rate.rate = Decimal.Round(qbInvItem.rate.rate,2);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Utilities;
 
@@ -49,7 +50,7 @@ namespace QBDTNextGen
                                                    string val = childNode.Attributes.GetNamedItem("value").Value;
                                                    if (!string.IsNullOrEmpty(val))
                                                    {
-                                                       decimal.TryParse(val, out debitCreditBal.amount);
+                                                       decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out debitCreditBal.amount);
                                                    }
                                                }
                                                else if (childNode.Attributes.GetNamedItem("colID").Value == "3")
@@ -57,7 +58,7 @@ namespace QBDTNextGen
                                                    string val = childNode.Attributes.GetNamedItem("value").Value;
                                                    if (!string.IsNullOrEmpty(val))
                                                    {
-                                                       decimal.TryParse(val, out debitCreditBal.balance);
+                                                       decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out debitCreditBal.balance);
                                                    }
                                                }
                                                if (childNode.Attributes.GetNamedItem("colID").Value == "4")
@@ -66,7 +67,7 @@ namespace QBDTNextGen
                                                    string val = childNode.Attributes.GetNamedItem("value").Value;
                                                    if (!string.IsNullOrEmpty(val))
                                                    {
-                                                       decimal.TryParse(val, out tempAmount);
+                                                       decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out tempAmount);
                                                        debitCreditBal.cr = tempAmount;
                                                    }
                                                }
@@ -76,7 +77,7 @@ namespace QBDTNextGen
                                                    string val = childNode.Attributes.GetNamedItem("value").Value;
                                                    if (!string.IsNullOrEmpty(val))
                                                    {
-                                                       decimal.TryParse(val, out tempAmount);
+                                                       decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out tempAmount);
                                                        debitCreditBal.dr = tempAmount;
                                                    }
                                                }
@@ -177,7 +178,7 @@ namespace QBDTNextGen
                                                                    {
                                                                        break;
                                                                    }
-                                                                   decimal.TryParse(stVal, out subTxn.amount);
+                                                                   decimal.TryParse(stVal, NumberStyles.Number, CultureInfo.InvariantCulture, out subTxn.amount);
                                                                    break;
                                                                case "3":
                                                                    subTxn.duedate = stVal;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using System.Globalization;
 using Utilities;
 
 namespace QBDTNextGen
@@ -237,7 +238,7 @@ namespace QBDTNextGen
                         if (!QBDTUtility.isStrNullOrEmpty(balance))
                         {
                             decimal amount = 0.0m;
-                            decimal.TryParse(balance, out amount);
+                            decimal.TryParse(balance, NumberStyles.Number, CultureInfo.InvariantCulture, out amount);
                             dictAccountResponse[accNumRqstId].BALANCE = amount;
                         }
                     }
@@ -251,7 +252,7 @@ namespace QBDTNextGen
                         if (!QBDTUtility.isStrNullOrEmpty(OBEbalance))
                         {
                             decimal OBEamount = 0.0m;
-                            decimal.TryParse(OBEbalance, out OBEamount);
+                            decimal.TryParse(OBEbalance, NumberStyles.Number, CultureInfo.InvariantCulture, out OBEamount);
                             OBEInfo.BALANCE = OBEamount;
                         }
                     }
@@ -367,11 +368,11 @@ namespace QBDTNextGen
                     }
                     if (node.Name.Equals("InvoiceRet"))
                     {
-                        decimal.TryParse(node.SelectSingleNode("BalanceRemaining").InnerText, out invoiceInfo.amount);
+                        decimal.TryParse(node.SelectSingleNode("BalanceRemaining").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out invoiceInfo.amount);
                     }
                     else
                     {
-                        decimal.TryParse(node.SelectSingleNode("CreditRemaining").InnerText, out invoiceInfo.amount);
+                        decimal.TryParse(node.SelectSingleNode("CreditRemaining").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out invoiceInfo.amount);
                     }
 
                     // Valid only non zero amount transactions
@@ -464,11 +465,11 @@ namespace QBDTNextGen
                     }
                     if (node.Name.Equals("BillRet"))
                     {
-                        decimal.TryParse(node.SelectSingleNode("AmountDue").InnerText, out billInfo.amount);
+                        decimal.TryParse(node.SelectSingleNode("AmountDue").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out billInfo.amount);
                     }
                     else
                     {
-                        decimal.TryParse(node.SelectSingleNode("CreditAmount").InnerText, out billInfo.amount);
+                        decimal.TryParse(node.SelectSingleNode("CreditAmount").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out billInfo.amount);
                     }
                     billInfo.TxnId = node.SelectSingleNode("TxnID").InnerText;
                     if (node.Name.Equals("BillRet"))
@@ -545,7 +546,7 @@ namespace QBDTNextGen
                     }
 
                     decimal amount = 0.0m;
-                    decimal.TryParse(node.SelectSingleNode("Amount").InnerText, out amount);
+                    decimal.TryParse(node.SelectSingleNode("Amount").InnerText, NumberStyles.Number, CultureInfo.InvariantCulture, out amount);
                     inb.amount = amount;
                 }
                 catch (Exception)

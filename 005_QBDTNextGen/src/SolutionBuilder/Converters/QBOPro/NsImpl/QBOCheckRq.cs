@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using QBO.schema;
 using QBDTNextGen.schema;
 using QBDTNextGen.QBDTRequestCreator;
@@ -97,7 +98,7 @@ namespace QBDTNextGen.QBODst
 
                         decimal rate = 0.0m;
                         txDtl.Rate =txDtl.Rate.Replace("%","");
-                        decimal.TryParse(txDtl.Rate,out rate);
+                        decimal.TryParse(txDtl.Rate, NumberStyles.Number, CultureInfo.InvariantCulture, out rate);
                         itemLineAdd.cost = decimal.Round(rate,2);
                         itemLineAdd.amount = decimal.Round(txDtl.Amount,2);
 
