@@ -48,7 +48,7 @@ namespace QBDTNextGen
                     request.AddDataToRequestQueue(req);
                     request.GetRquestAsString();
                     string reqId = reqProcessor.ResendRequest(request, req.ToString());
-                    if (QBDTUtility.isStrNullOrEmpty(reqId))
+                    if (!QBDTUtility.isStrNullOrEmpty(reqId))
                     {
                         requestIDList.Add(reqId);
                     }
@@ -204,7 +204,7 @@ namespace QBDTNextGen
                 }
                 if (qbxmlreq.qbMsgRq.billPaymentCheckAddrq != null && qbxmlreq.qbMsgRq.billPaymentCheckAddrq.Count > 0)
                 {
-                    newReqIdList = ProcessSingleRequest(qbxmlreq.qbMsgRq.billPaymentCheckAddrq);
+                    newReqIdList.AddRange(ProcessSingleRequest(qbxmlreq.qbMsgRq.billPaymentCheckAddrq));
                 }
                 if (qbxmlreq.qbMsgRq.checkAddrq != null && qbxmlreq.qbMsgRq.checkAddrq.Count > 0)
                 {
