@@ -69,6 +69,10 @@ namespace CCTNextGen.DataAccess.QBDT
         {
             get
             {
+                if (_shellFileName == null)
+                {
+                    SetShellFileName();
+                }
                 return _shellFileName;
             }
         }
