@@ -211,7 +211,8 @@ namespace CCTNextGen.ODBCDSNCreater
             foreach (string DSNname in DSNList)
             {
                 string profile = GetPervasiveProfileKeyValue(DSNname);
-                saveProfile.Add(DSNname, profile);
+                if (!saveProfile.ContainsKey(DSNname))
+                    saveProfile.Add(DSNname, profile);
 
                 //Empty the existing profile.
                 WritePervasiveProfile(DSNname, null);
