@@ -13,8 +13,8 @@ INSERT INTO General_GL (Version, Periods0FrmDate, Periods0ToDate) VALUES ('1', '
 INSERT INTO Jobs (JobID, CustomerRecordNumber) VALUES ('REMODEL', 1);
 INSERT INTO General_AR (AcctgModule, ARAcctRecordNumber, Terms_DueDays, Terms_DiscDays, Terms_DiscountPcnt,
   SalesTypeName1, Taxable1, SalesTypeName2) VALUES (1, 2, 30, 10, 2, 'Regular', 1, 'Exempt');
-INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, Contact, Phone_Number, WhichShipVia)
-  VALUES (1, 'ALDRED', 'Aldred Builders', 'Tom Aldred', '555-0100', 'Airborne');
+INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, Contact, Phone_Number, WhichShipVia, Terms_DueDays,
+  Terms_DiscDays, TermsDueAtMonthEnd) VALUES (1, 'ALDRED', 'Aldred Builders', 'Tom Aldred', '555-0100', 'Airborne', 30, 10, 1);
 INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, CustomerIsInactive) VALUES (2, 'BYGONE', 'Bygone Homes', 1);
 INSERT INTO Address (CustomerRecordNumber, AddressTypeNumber, Name, AddressLine1, City, State, Zip, Country) VALUES
   (1, 0, '', '12 Oak St', 'Atlanta', 'GA', '30301', 'USA'), (1, 1, 'Site', '5 Elm Rd', 'Macon', 'GA', '31201', 'USA'),

@@ -87,11 +87,12 @@ namespace CCTNextGen.Tests
             Assert.Equal(new[] { "1000", "1100", "2000", "4000", "6000", "1200", "1500" }, got.OfType<AccountInfo>().Select(a => a.id.IDName));
             Assert.Equal(500m, got.OfType<AccountInfo>().First().totalBalance);
             Assert.Equal(new[] { "Airborne", "Courier" }, got.OfType<ShipMethod>().Select(m => m.shippingMethod).Where(m => m != ""));
-            Assert.Equal(27, got.OfType<ItemTaxInfo>().Count());
+            Assert.Equal(Enumerable.Range(1, 27), got.OfType<ItemTaxInfo>().Select(t => t.nItemNumber));
 
             var cust = One<PAW_Customer>(got, c => c.id.IDName == "ALDRED");
             Assert.Equal(new[] { "ALDRED", "Aldred Builders", "12 Oak St", "Site", "Macon" },
                 new[] { cust.id.IDName, cust.Name, cust.billToAddr.Line1, cust.shipToAddresses.shipToAddressList[0].Name, cust.shipToAddresses.shipToAddressList[0].City });
+            Assert.Equal(new[] { "10", "TRUE" }, new[] { cust.Discount_Days, cust.Use_Due_Month_End_Terms });
             Assert.Equal("1 Main St", One<Vendor>(got, v => v.Id.IDName == "ACME").RemitToAddress.Line1);
             Assert.Equal("Jane", One<PAW_Employee>(got, e => e.id.IDName == "SMITH").FirstName);
             var item = One<PAW_Item>(got, i => i.id.IDName == "WIDGET");
@@ -138,6 +139,7 @@ namespace CCTNextGen.Tests
                 { "PayrollJournal", "Gross" }, { "generalJournal", "GJ1" } };
             foreach (var file in expected)
                 Assert.True(File.Exists(export + file.Key + ".xml") && File.ReadAllText(export + file.Key + ".xml").Contains(file.Value), file.Key);
+            Assert.Contains(">WIDGET</Item_ID>", File.ReadAllText(export + "SalesJournal.xml"));
         }
 
         [Fact]
