@@ -33,8 +33,8 @@ INSERT INTO LineItem (ItemRecordNumber, ItemID, ItemClass, SalesDescription, Pri
   (2, 'BOLTS', '0', 'Bolts', 2, 4, 0, 5, 1, 1), (3, 'LABOR', '4', 'Labor', 40, 4, 0, 0, 0, 0), (4, 'FREIGHT', '6', 'Freight', 10, 4, 0, 0, 0, 0),
   (5, 'KIT', '3', 'Widget kit', 60, 4, 6, 5, 1, 45);
 INSERT INTO BOMHist (AssemblyRecordNo, NoComponents, CmpRecordNumber1, CmpQtyNeeded1) VALUES (5, 1, 1, 2);
-INSERT INTO Tax_Code (ID, Description, TaxAuthority1) VALUES ('GA', 'Georgia', 'GA-ST');
-INSERT INTO Tax_Authority (ID, Description, Rate1, VendorRecordNumber, GLAcntNumber) VALUES ('GA-ST', 'Georgia State', 4, 1, 3);
+INSERT INTO Tax_Code (ID, Description, TaxAuthority1) VALUES ('GA', 'Georgia', 'Ga-St');
+INSERT INTO Tax_Authority (ID, Description, Rate1, VendorRecordNumber, GLAcntNumber) VALUES ('Ga-St', 'Georgia State', 4, 1, 3);
 INSERT INTO DefaultPayrollField (FieldNumber, Description, AccountRecordNumber) VALUES (1, 'Gross', 5);
 INSERT INTO JrnlHdr (PostOrder, JrnlKey_Journal, Module, TransactionDate, Reference, MainAmount, GLAcntNumber,
   TotalInvoicePaid, JrnlTypeEx, TrxAddress1) VALUES

@@ -40,7 +40,7 @@ namespace CCTNextGen.Tests
             var kinds = new[] {
                 "Account:Cash", "Account:Accounts Receivable", "Account:Accounts Payable", "Account:Inventory", "StandardTerms:Net due in 30 days", "JobType:REMODEL",
                 "Customer:Aldred Builders", "ShipMethod:Courier", "Vendor:Acme Supply", "Employee:Jane Smith", "ItemInventory:WIDGET", "ItemNonInventory:BOLTS",
-                "ItemService:LABOR", "ItemOtherCharge:FREIGHT", "ItemInventoryAssembly:KIT", "ItemSalesTax:GA-ST", "ItemSalesTaxGroup:GA", "SalesTaxCode:XMT",
+                "ItemService:LABOR", "ItemOtherCharge:FREIGHT", "ItemInventoryAssembly:KIT", "ItemSalesTax:Ga-St", "ItemSalesTaxGroup:GA", "SalesTaxCode:XMT",
                 "Invoice:INV1", "CreditMemo:CM1", "CreditMemo:INV2", "SalesOrder:SO1", "ReceivePayment:R100", "Bill:B100", "PurchaseOrder:PO1", "Check:1001", "BillPaymentCheck:1003",
                 "JournalEntry:1002", "JournalEntry:GJ1" };
             foreach (string k in kinds)
