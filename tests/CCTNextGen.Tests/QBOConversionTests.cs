@@ -72,7 +72,8 @@ namespace CCTNextGen.Tests
                     + Line(1008, 0, 4, "100", "VendorID=200") + Line(1008, 1, 3, "100", "ItemID=10", "Quantity=10", "Rate=10")
                     + Line(1009, 0, 4, "40", "VendorID=200") + Line(1009, 1, 7, "-40")
                     + Line(1010, 0, 1, "-30", "CustomerID=100") + Line(1010, 1, 5, "30", "ItemID=11", "Quantity=1", "Rate=30") },
-                { "ARAPCreditPmntChargeLinks", Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1001", "CreditSequence=1", "ChargeTxId=1000", "Amount=150")
+                { "ARAPCreditPmntChargeLinks", Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1002", "CreditSequence=2", "ChargeTxId=1000", "Amount=20")
+                    + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1001", "CreditSequence=1", "ChargeTxId=1000", "Amount=150")
                     + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1004", "CreditTxID=1004", "CreditSequence=1", "ChargeTxId=1003", "Amount=350") } });
 
             // as the wizard runs it: the QBO source through the conversion manager
