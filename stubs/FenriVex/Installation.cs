@@ -1,5 +1,5 @@
 // Stands in for FenriVex Desktop's installer: declares one installed product in the registry keys that
-// 006's QBDTCompanyInfo reads (HKLM SOFTWARE\Intuit\FenriVex\N.0\<flavor>, value Product). Under Mono the
+// CCTNextGen's QBDTCompanyInfo reads (HKLM SOFTWARE\Intuit\FenriVex\N.0\<flavor>, value Product). Under Mono the
 // registry is file-backed; MONO_REGISTRY_PATH is pointed at a temporary folder unless already set.
 using System;
 using System.IO;

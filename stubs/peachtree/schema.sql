@@ -1,5 +1,5 @@
 -- Stands in for the Peachtree company database (Pervasive): the tables and columns the readers in
--- 002_PeachTreeNextGen read, typed as they unbox them (INT -> Int32, BIGINT -> Int64, SMALLINT -> Int16,
+-- PeachTreeNextGen read, typed as they unbox them (INT -> Int32, BIGINT -> Int64, SMALLINT -> Int16,
 -- TINYINT UNSIGNED -> Byte flags, DECIMAL -> Decimal, DATE -> DateTime, VARCHAR -> String).
 CREATE TABLE Chart (GLAcntNumber INT NOT NULL DEFAULT 0, AccountType INT NOT NULL DEFAULT 0, AccountID
     VARCHAR(60) NOT NULL DEFAULT '', AccountDescription VARCHAR(60) NOT NULL DEFAULT '', AccountIsInactive

@@ -11,7 +11,7 @@ namespace CCTNextGen.Tests
 {
     public class FenriVexConversionTests
     {
-        // Opens a new company file in the FenriVex stand-in the way 004's QBDTConversionMangaer does.
+        // Opens a new company file in the FenriVex stand-in the way QBDTToolsLib's QBDTConversionMangaer does.
         static PeachtreeConversion Open(string dir, out string companyFile)
         {
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -102,7 +102,7 @@ namespace CCTNextGen.Tests
             pcon.AddCustomer(Customer("DUMMY", "Dummy Customer"));
             pcon.AddCustomer(Customer("COBALT", "Cobalt Works"));
             pcon.SendAllPendingRq();
-            // A refund check to an unnamed customer: 005 adds its own "Dummy Customer" as payee.
+            // A refund check to an unnamed customer: QBDTNextGen adds its own "Dummy Customer" as payee.
             PAW_Payment check = new PAW_Payment { custVenEmp = 1, vendorId = new VendorID(), checkNumber = "5001", dateTime = new Date { ShortDateTime = "2018-03-20" }, accountNo = new BankAccount { AccountNo = "1010" }, cashAmount = -40m, numOfDist = 1, totalCount = 1 };
             check.paymentLines = new List<PaymentLine> { new PaymentLine { accountNo = new BankAccount { AccountNo = "1110" }, amount = 40m, Description = "Refund" } };
             pcon.AddChecks(check);

@@ -26,7 +26,7 @@ namespace CCTNextGen.Tests
         static void Convert()
         {
             PeachtreeReaderTests.LoadCompany();
-            // 004 writes the request/response log and the failed-transaction CSV under this folder, joined with "\\".
+            // QBDTToolsLib writes the request/response log and the failed-transaction CSV under this folder, joined with "\\".
             string logs = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Intuit\\QuickBook ConversionTool\\Bellwether";
             foreach (string old in Directory.GetFiles(Path.GetDirectoryName(logs), Path.GetFileName(logs) + "\\*")) File.Delete(old);
             ConversionData data = ConversionManagerTests.Data("peachtree", "peach");

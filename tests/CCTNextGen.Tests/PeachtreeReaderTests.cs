@@ -13,7 +13,7 @@ using Xunit;
 
 namespace CCTNextGen.Tests
 {
-    // The Peachtree readers against the stand-in database (stubs/peachtree), called as 004 calls them.
+    // The Peachtree readers against the stand-in database (stubs/peachtree), called as QBDTToolsLib calls them.
     public class PeachtreeReaderTests
     {
         const string Dsn = "Peachtree", User = "peachtree", Password = "peach";
@@ -49,7 +49,7 @@ namespace CCTNextGen.Tests
             return dir;
         }
 
-        // 004's way: queue of 100, the reader on its own thread, Pop until the completion marker.
+        // QBDTToolsLib's way: queue of 100, the reader on its own thread, Pop until the completion marker.
         static List<PechtreeBaseClass> ReadToQueue(string password)
         {
             InputSourceDataQueue<PechtreeBaseClass>.InitializeInputQueue();
