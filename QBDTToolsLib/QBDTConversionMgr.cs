@@ -411,7 +411,7 @@ namespace QBDTConversionToolLib
                         case PeachtreeType.convert_pending_transactions:
                             FlushRequest();
                             cnt = 0;
-                            if ((QBDTConversionMangaer._conVerInfo.DataConversionLevel.List_Transactions & 64u) == 64u)
+                            if ((QBDTConversionMangaer._conVerInfo.DataConversionLevel.List_Transactions & DataConversionLevel.TRANSACTIONS) == DataConversionLevel.TRANSACTIONS)
                                 pcon.AddPendingTransactios();
                             break;
 

@@ -1238,7 +1238,7 @@ namespace QBDTNextGen.Peachtree
                 }
                 if (ptcrAmnt != 0.00M && ptdrAmnt != 0.00M)
                 {
-                    #region SOF issue 11793
+                    #region adjust when the FenriVex amounts exceed the Peachtree ones
 
                     if (bal.cr > ptcrAmnt || bal.dr > ptdrAmnt)
                     {

@@ -108,7 +108,6 @@ namespace QBDTNextGen.Peachtree
                 emprq.empAdd.lname = GetName(name, index);
             }
 
-            //the below if condition added for issue 544379
             if (!QBDTUtility.isStrNullOrEmpty(pEmp.MiddleInitial))
             {
                 emprq.empAdd.mname = QBDTUtility.GetProperString(pEmp.MiddleInitial, 5).Trim();
@@ -188,7 +187,7 @@ namespace QBDTNextGen.Peachtree
  
             emprq.empAdd.accnu = pEmp.id != null ? pEmp.id.IDName : null;
             //add the employee to the peachtree id dictionary
-            //issue 521120 : most of the employees in pt is with the id field we should add the id to the dictionary
+            //most of the employees in pt is with the id field we should add the id to the dictionary
             if (pEmp.id != null && !ptDictEmp.ContainsKey(pEmp.id.IDName))
                 ptDictEmp.Add(pEmp.id.IDName, emprq.reqId);
             else
