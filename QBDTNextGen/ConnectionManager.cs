@@ -66,18 +66,14 @@ namespace QBDTNextGen
                 InstalledInstanceFinder instanceFinder;
                 IInstalledInstanceInfo info;
 
-                do
-                {
-                    instanceFinder = new InstalledInstanceFinder();
+                instanceFinder = new InstalledInstanceFinder();
 
-                    info = instanceFinder.GetInstallation(qbdtInfo.Flavor, FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajVersion, VERSIONMATCHTYPE.EXACT_VERSION, VERSIONTYPE.MATCH_MAJOR_VERSION);
-                    if (info == null || string.Compare(info.exePath, qbdtInfo.QBW2ExePath) != 0)
-                    {
-                        return;
-                    }
-                    info.RegisterAsServer();
-                    break;
-                } while (true);
+                info = instanceFinder.GetInstallation(qbdtInfo.Flavor, FLAVORMATCHTYPE.MATCH_FLAVOR, qbdtInfo.MajVersion, VERSIONMATCHTYPE.EXACT_VERSION, VERSIONTYPE.MATCH_MAJOR_VERSION);
+                if (info == null || string.Compare(info.exePath, qbdtInfo.QBW2ExePath) != 0)
+                {
+                    return;
+                }
+                info.RegisterAsServer();
             }
             catch (Exception)
             {
