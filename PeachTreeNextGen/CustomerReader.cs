@@ -364,6 +364,7 @@ namespace PeachTreeNextGen
                     {
                         PhoneNumber pNumber = new PhoneNumber();
                         pNumber.Key = "0";
+                        pNumber.phoneNumber = phone;
                         if (PAW_cust.phoneNumbers == null)
                         {
                             PAW_cust.phoneNumbers = new PhoneNumbers();
@@ -375,6 +376,7 @@ namespace PeachTreeNextGen
                     {
                         PhoneNumber pNumber = new PhoneNumber();
                         pNumber.Key = "1";
+                        pNumber.phoneNumber = phone;
                         if (PAW_cust.phoneNumbers == null)
                         {
                             PAW_cust.phoneNumbers = new PhoneNumbers();

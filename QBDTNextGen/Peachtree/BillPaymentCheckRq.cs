@@ -181,7 +181,9 @@ namespace QBDTNextGen.Peachtree
                     linkToApp.paymentAmount = decimal.Round(amount, 2);
                     if (linkToApp.paymentAmount < 0.0M)
                         linkToApp.paymentAmount = linkToApp.paymentAmount * -1;
-                    linkToApp.discountAmount = decimal.Round(0.0000M, 2);
+                    linkToApp.discountAmount = decimal.Round(pPayment.discountAmount < 0.0M ? pPayment.discountAmount * -1 : pPayment.discountAmount, 2);
+                    linkToApp.discountAccRef = new TypeRef();
+                    linkToApp.discountAccRef.fname = AccountsRq.GetQBAccountName(pPayment.discountAcc.AccountNo);
 
                     billPayCheckAddrq.billPayAdd.appToTxnAdd = new List<QbAppliedToTxnAdd>();
                     billPayCheckAddrq.billPayAdd.appToTxnAdd.Add(linkToApp);

@@ -121,7 +121,7 @@ namespace Interop.QBXMLRP2Lib
                 return paid;
             string kind = t.Name.LocalName.Substring(0, t.Name.LocalName.Length - 3);
             string field = OpenField.ContainsKey(kind) ? OpenField[kind] : "TotalAmount";
-            decimal left = Dec(t.Element(field)) - paid;
+            decimal left = Dec(t.Element(field)) - paid - Dec(a.Element("DiscountAmount"));
             t.SetElementValue(field, Money(left));
             t.SetElementValue("EditSequence", (int)t.Element("EditSequence") + 1);
             a.SetElementValue("TxnType", kind);

@@ -13,8 +13,8 @@ INSERT INTO General_GL (Version, Periods0FrmDate, Periods0ToDate) VALUES ('1', '
 INSERT INTO Jobs (JobID, CustomerRecordNumber) VALUES ('REMODEL', 1);
 INSERT INTO General_AR (AcctgModule, ARAcctRecordNumber, Terms_DueDays, Terms_DiscDays, Terms_DiscountPcnt,
   SalesTypeName1, Taxable1, SalesTypeName2) VALUES (1, 2, 30, 10, 2, 'Regular', 1, 'Exempt');
-INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, Contact, Phone_Number, WhichShipVia, Terms_DueDays,
-  Terms_DiscDays, TermsDueAtMonthEnd) VALUES (1, 'ALDRED', 'Aldred Builders', 'Tom Aldred', '555-0100', 'Airborne', 30, 10, 1);
+INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, Contact, Phone_Number, PhoneNumber2, WhichShipVia, Terms_DueDays,
+  Terms_DiscDays, TermsDueAtMonthEnd) VALUES (1, 'ALDRED', 'Aldred Builders', 'Tom Aldred', '555-0100', '555-0102', 'Airborne', 30, 10, 1);
 INSERT INTO Customers (CustomerRecordNumber, CustomerID, Customer_Bill_Name, CustomerIsInactive) VALUES (2, 'BYGONE', 'Bygone Homes', 1);
 INSERT INTO Address (CustomerRecordNumber, AddressTypeNumber, Name, AddressLine1, City, State, Zip, Country) VALUES
   (1, 0, '', '12 Oak St', 'Atlanta', 'GA', '30301', 'USA'), (1, 1, 'Site', '5 Elm Rd', 'Macon', 'GA', '31201', 'USA'),
@@ -48,7 +48,7 @@ INSERT INTO JrnlHdr (PostOrder, JrnlKey_Journal, Module, TransactionDate, Refere
   (8, 11, 'R', '2020-01-09', 'SO1', 50, 2, 0, 0, ''),
   (9, 5, 'Y', '2020-01-10', '1002', 800, 1, 0, 0, ''),
   (10, 0, 'G', '2020-01-11', 'GJ1', 0, 0, 0, 0, ''),
-  (11, 2, 'P', '2020-01-13', '1003', -60, 1, 60, 0, '1 Main St'),
+  (11, 2, 'P', '2020-01-13', '1003', -57, 1, 60, 0, '1 Main St'),
   (12, 3, 'R', '2020-01-14', 'INV2', -20, 2, 0, 0, '');
 INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, VendorRecordNumber, EmpRecordNumber, ItemRecordNumber,
   GLAcntNumber, PayrollFieldNumber, Quantity, UnitCost, StockingQuantity, StockingUnitCost, Amount, RowDescription, DistNumber) VALUES
@@ -64,6 +64,7 @@ INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, VendorRecordNum
   (11, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0), (12, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, '', 0),
   (12, 1, 0, 0, 0, 3, 4, 0, 1, 20, 1, 20, 20, 'Labor refund', 1);
 -- A receipt and a check paying an invoice and a bill: LinkToAnotherTrx is its PostOrder, InvNumForThisTrx its reference.
-INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, GLAcntNumber, Amount, RowDescription, LinkToAnotherTrx, InvNumForThisTrx) VALUES
-  (2, 1, 1, 2, -100, 'Payment', 4, 'INV1'), (11, 1, 0, 3, 60, 'Bill B100', 6, 'B100');
+-- The check pays 57 and takes a discount of 3 (RowType 4) into Sales.
+INSERT INTO JrnlRow (PostOrder, RowNumber, CustomerRecordNumber, GLAcntNumber, Amount, RowDescription, LinkToAnotherTrx, InvNumForThisTrx, RowType) VALUES
+  (2, 1, 1, 2, -100, 'Payment', 4, 'INV1', 0), (11, 1, 0, 3, 57, 'Bill B100', 6, 'B100', 0), (11, 2, 0, 4, -3, 'Discount', 0, '', 4);
 COMMIT;

@@ -51,7 +51,9 @@ namespace CCTNextGen.Tests
             XElement billLine = held("Bill", "B100").Element("ItemLineRet");
             Assert.Equal(new[] { "3.00000", "20.00000", "60.00" }, new[] { (string)billLine.Element("Quantity"), (string)billLine.Element("Cost"), (string)billLine.Element("Amount") });
             Assert.Equal("INV1", (string)held("ReceivePayment", "R100").Element("AppliedToTxnRet").Element("RefNumber"));
-            Assert.Equal("B100", (string)held("BillPaymentCheck", "1003").Element("AppliedToTxnRet").Element("RefNumber"));
+            XElement billPaid = held("BillPaymentCheck", "1003").Element("AppliedToTxnRet");
+            Assert.Equal(new[] { "B100", "57.00", "3.00", "Sales", "0.00" }, new[] { (string)billPaid.Element("RefNumber"), (string)billPaid.Element("PaymentAmount"),
+                (string)billPaid.Element("DiscountAmount"), (string)billPaid.Element("DiscountAccountRef")?.Element("FullName"), (string)held("Bill", "B100").Element("AmountDue") });
             foreach (string k in new[] { "Account:Old Truck", "Customer:Bygone Homes", "Vendor:Dormant Mills", "Employee:Lee Left" })
                 Assert.Equal("false", (string)held(k.Split(':')[0], k.Split(':')[1]).Element("IsActive"));
 

@@ -93,6 +93,7 @@ namespace CCTNextGen.Tests
             Assert.Equal(new[] { "ALDRED", "Aldred Builders", "12 Oak St", "Site", "Macon" },
                 new[] { cust.id.IDName, cust.Name, cust.billToAddr.Line1, cust.shipToAddresses.shipToAddressList[0].Name, cust.shipToAddresses.shipToAddressList[0].City });
             Assert.Equal(new[] { "10", "TRUE" }, new[] { cust.Discount_Days, cust.Use_Due_Month_End_Terms });
+            Assert.Equal(new[] { "0:555-0100", "1:555-0102" }, cust.phoneNumbers.phoneNumberList.Select(n => n.Key + ":" + n.phoneNumber));
             Assert.Equal("1 Main St", One<Vendor>(got, v => v.Id.IDName == "ACME").RemitToAddress.Line1);
             Assert.Equal("Jane", One<PAW_Employee>(got, e => e.id.IDName == "SMITH").FirstName);
             var item = One<PAW_Item>(got, i => i.id.IDName == "WIDGET");
