@@ -37,6 +37,7 @@ namespace QBDTNextGen.QBODst
                 }
 
                 QBCustVenEmp customerVEndEmp = new QBCustVenEmp();
+                customerVEndEmp.Id = qboCustomer.NameID.ToString();
                 if (QBDTUtility.isStrNullOrEmpty(qboCustomer.Name))
                 {
                     customerVEndEmp.pname = qboCustomer.NameID.ToString();

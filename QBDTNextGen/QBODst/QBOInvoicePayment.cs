@@ -64,7 +64,7 @@ namespace QBDTNextGen.QBODst
                             
                             rpaymentrq.receivePayAdd.refNum = QBDTUtility.GetProperString(txheader.DocNum,11);
                             
-                            rpaymentrq.receivePayAdd.toralAmount = decimal.Round(txheader.Amount,2);
+                            rpaymentrq.receivePayAdd.toralAmount = decimal.Round(Math.Abs(txdetail.Amount),2);
                             rpaymentrq.receivePayAdd.depToAccRef = new TypeRef();
                             rpaymentrq.receivePayAdd.depToAccRef.fname = QBOAccountsRq.GetQBDTAccountName(txheader.AccountID);
                             rpaymentrq.receivePayAdd.memo = txheader.MemoText;

@@ -50,20 +50,21 @@ namespace CCTNextGen.Tests
                 { "Terms", Row("Terms", "TermID=1", "FullName=Net 30", "DaysFromDate=30") },
                 { "Addresses", Row("Addresses", "AddressID=1", "AddressLines=12 Main St", "City=Springfield", "State=IL", "PostalCode=62701") },
                 { "Contacts", Row("Contacts", "ContactID=1", "AddressID=1", "FirstName=Ann", "LastName=Aldred", "Telephone1=555-0100") + Row("Contacts", "ContactID=2", "FirstName=Dana", "LastName=Fox") },
-                { "Customers", Row("Customers", "NameID=100", "Name=Aldred Builders", "CompanyName=Aldred Builders", "PrimaryContactID=1", "BillingContactID=1", "TermID=1") },
+                { "Customers", Row("Customers", "NameID=100", "Name=Aldred Builders", "CompanyName=Aldred Builders", "PrimaryContactID=1", "BillingContactID=1", "TermID=1")
+                    + Row("Customers", "NameID=101", "Name=Gone Homes", "Hidden=true") },
                 { "Vendors", Row("Vendors", "NameID=200", "Name=Bell Supply", "TermID=1", "AccountNumber=A-77") },
                 { "Employees", Row("Employees", "NameID=300", "Name=Dana Fox", "PrimaryContactID=2", "HiredDate=2017-01-02") },
                 { "Items", Row("Items", "ItemID=10", "Name=Widget", "FullName=Widget", "SalesAccountID=5", "PurchaseAccountID=6", "SalesPrice=25", "PurchasePrice=10", "TrackInventory=true")
                     + Row("Items", "ItemID=11", "Name=Consulting", "FullName=Consulting", "SalesAccountID=5", "SalesPrice=100") },
-                { "TxHeaders", Header(1000, TxTypes.Invoice, 100, 2, "1001", 150, 2) + Header(1002, TxTypes.CreditMemo, 100, 2, "CM-1", 20, 1)
-                    + Header(1001, TxTypes.ReceivePayment, 100, 1, "P-1", 150, 1) + Header(1003, TxTypes.Bill, 200, 4, "B-1", 350, 2)
+                { "TxHeaders", Header(1000, TxTypes.Invoice, 100, 2, "1001", 150, 2) + Header(1011, TxTypes.Invoice, 100, 2, "1002", 100, 1) + Header(1002, TxTypes.CreditMemo, 100, 2, "CM-1", 20, 1)
+                    + Header(1001, TxTypes.ReceivePayment, 100, 1, "P-1", 250, 2) + Header(1003, TxTypes.Bill, 200, 4, "B-1", 350, 2)
                     + Header(1004, TxTypes.BillPayment, 200, 1, "501", 350, 1) + Header(1005, TxTypes.Check, 200, 1, "502", 75, 1)
                     + Header(1006, TxTypes.Estimate, 100, 2, "E-1", 300, 1) + Header(1007, TxTypes.SalesReceipt, 100, 1, "SR-1", 25, 1)
                     + Header(1008, TxTypes.PurchaseOrder, 200, 4, "PO-1", 100, 1) + Header(1009, TxTypes.VendorCredit, 200, 4, "VC-1", 40, 1)
                     + Header(1010, TxTypes.Refund, 100, 1, "R-1", 30, 1) },
                 { "TxDetails", Line(1000, 0, 2, "150", "CustomerID=100") + Line(1000, 1, 5, "50", "ItemID=10", "Quantity=2", "Rate=25") + Line(1000, 2, 5, "100", "ItemID=11", "Quantity=1", "Rate=100")
                     + Line(1002, 0, 2, "-20", "CustomerID=100") + Line(1002, 1, 5, "20", "ItemID=11", "Quantity=1", "Rate=20")
-                    + Line(1001, 0, 1, "150") + Line(1001, 1, 2, "150", "CustomerID=100")
+                    + Line(1001, 0, 1, "250") + Line(1001, 1, 2, "150", "CustomerID=100") + Line(1001, 3, 2, "100", "CustomerID=100")
                     + Line(1003, 0, 4, "-350", "VendorID=200") + Line(1003, 1, 3, "50", "ItemID=10", "Quantity=5", "Rate=10") + Line(1003, 2, 7, "300")
                     + Line(1004, 0, 1, "-350") + Line(1004, 1, 4, "350", "VendorID=200")
                     + Line(1005, 0, 1, "-75", "VendorID=200") + Line(1005, 1, 7, "75", "MemoText=March rent")
@@ -71,9 +72,11 @@ namespace CCTNextGen.Tests
                     + Line(1007, 0, 1, "25", "CustomerID=100") + Line(1007, 1, 5, "25", "ItemID=10", "Quantity=1", "Rate=25")
                     + Line(1008, 0, 4, "100", "VendorID=200") + Line(1008, 1, 3, "100", "ItemID=10", "Quantity=10", "Rate=10")
                     + Line(1009, 0, 4, "40", "VendorID=200") + Line(1009, 1, 7, "-40")
-                    + Line(1010, 0, 1, "-30", "CustomerID=100") + Line(1010, 1, 5, "30", "ItemID=11", "Quantity=1", "Rate=30") },
+                    + Line(1010, 0, 1, "-30", "CustomerID=100") + Line(1010, 1, 5, "30", "ItemID=11", "Quantity=1", "Rate=30")
+                    + Line(1011, 0, 2, "100", "CustomerID=100") + Line(1011, 1, 5, "100", "ItemID=11", "Quantity=1", "Rate=100") },
                 { "ARAPCreditPmntChargeLinks", Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1002", "CreditSequence=2", "ChargeTxId=1000", "Amount=20")
                     + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1001", "CreditSequence=1", "ChargeTxId=1000", "Amount=150")
+                    + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1001", "CreditTxID=1001", "CreditSequence=3", "ChargeTxId=1011", "Amount=100")
                     + Row("ARAPCreditPmntChargeLinks", "PaymentTxID=1004", "CreditTxID=1004", "CreditSequence=1", "ChargeTxId=1003", "Amount=350") } });
 
             // as the wizard runs it: the QBO source through the conversion manager
@@ -91,12 +94,14 @@ namespace CCTNextGen.Tests
                 "Estimate:E-1", "SalesReceipt:SR-1", "PurchaseOrder:PO-1", "VendorCredit:VC-1", "CreditMemo:R-1", "Check:R-1", "ReceivePayment:R-1" })
                 held(k);
             Assert.Equal(2, held("Invoice:1001").Elements("InvoiceLineRet").Count());
-            Assert.Equal("1001", (string)held("ReceivePayment:P-1").Element("AppliedToTxnRet").Element("RefNumber"));
+            // one payment for each of its two detail rows, each for its own amount
+            Assert.Equal(new[] { "150 1001", "100 1002" }, company.Elements("ReceivePaymentRet").Where(p => (string)p.Element("RefNumber") == "P-1")
+                .Select(p => (string)p.Element("TotalAmount") + " " + (string)p.Element("AppliedToTxnRet")?.Element("RefNumber")));
             Assert.Equal("0.00", (string)held("Invoice:1001").Element("BalanceRemaining"));
             Assert.Equal("10", (string)held("Bill:B-1").Element("ItemLineRet").Element("Cost"));
             Assert.Equal("B-1", (string)held("BillPaymentCheck:501").Element("AppliedToTxnRet").Element("RefNumber"));
             Assert.Equal("0.00", (string)held("Bill:B-1").Element("AmountDue"));
-            Assert.Equal(new[] { "true", "false" }, new[] { "Account:Rent", "Account:Old Rent" }.Select(k => (string)held(k).Element("IsActive")));
+            Assert.Equal(new[] { "true", "false", "false" }, new[] { "Account:Rent", "Account:Old Rent", "Customer:Gone Homes" }.Select(k => (string)held(k).Element("IsActive")));
             Proinfo path = ConversionManagerTests.statuses[ConversionManagerTests.statuses.Count - 2], last = ConversionManagerTests.statuses.Last();
             Assert.Equal(new object[] { JOB_STATUS.COMPANYFILE_PATAH, file, data.QBWExePath, JOB_STATUS.JOB_COMPLETED }, new object[] { path.JobStatus, path.UserMsg, path.ErrorMsg, last.JobStatus });
         }
