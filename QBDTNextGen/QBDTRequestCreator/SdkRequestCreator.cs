@@ -8,7 +8,7 @@ namespace QBDTNextGen.QBDTRequestCreator
     {
         private QBDTXMLRequest dtRequest;
 
-        public SdkRequestCreator()
+        public SdkRequestCreator() : this("2.0")
         {
         }
 
